@@ -1,0 +1,43 @@
+using System;
+using Connect.AutoUpdater.Internal;
+using Connect.GUISupport;
+using Connect.GUISupport.FormElements;
+using Connect.Utilities;
+using UniRx;
+using Zenject;
+
+namespace Connect.AutoUpdater.ViewModels
+{
+    public class UpdateInProgress : ViewModel
+    {
+        public UpdateInProgress(IObservable<string> statusText, FormElementProgressBar progressBar,
+            ReactiveCommand cancelCommand)
+        {
+            StatusText = statusText;
+            ProgressBar = progressBar;
+            CancelCommand = cancelCommand;
+        }
+
+        public IObservable<string> StatusText { get; }
+        public FormElementProgressBar ProgressBar { get; }
+        public ReactiveCommand CancelCommand { get; }
+
+        internal class Builder
+        {
+            [Inject] private AutoUpdaterService AutoUpdaterService;
+
+            public UpdateInProgress Build()
+            {
+                var progress = AutoUpdaterService.DownloadUpdate().ToReactiveProperty();
+                var statusText = progress.Select(p => $"Downloading Update... {progress}");
+
+                var progressBarValue =
+                    new FormElementProgressBar(
+                        progress.Select(p => p.NormalizedProgress).ToReactiveProperty());
+
+                return new UpdateInProgress(statusText, progressBarValue,
+                    Command.Create(AutoUpdaterService.Suspend));
+            }
+        }
+    }
+}

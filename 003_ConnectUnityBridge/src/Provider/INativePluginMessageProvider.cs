@@ -1,0 +1,9 @@
+using UniRx;
+
+namespace Connect.UnityBridge.Provider
+{
+	public interface INativePluginMessageProvider
+	{
+		IObservable<string> OnNativePluginMessageReceived { get; }
+	}
+}

@@ -1,0 +1,10 @@
+using UniRx;
+using UnityEngine;
+
+namespace Connect.UnityBridge.Provider
+{
+	public interface ISpritesAssetProvider : IAssetProvider
+	{
+		IObservable<Sprite> GetNotificationCountSprite(NotificationCountShape shape, NotificationCountColor color);
+	}
+}

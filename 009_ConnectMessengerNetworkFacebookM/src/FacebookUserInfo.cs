@@ -1,0 +1,67 @@
+namespace Connect.MessengerNetwork.Facebook.Models
+{
+    using System.Collections.Generic;
+    using System.Linq;
+    using Connect.GUISupport;
+    using Connect.MessengerNetwork.Interfaces;
+    using Connect.MultiMessenger.Protobuf;
+    using UniRx;
+    using ExtensionMethods = Connect.GUISupport.ExtensionMethods;
+
+    internal class FacebookUserInfo : IUserInfo
+    {
+        public FacebookUserInfo(string networkUserID, IReadOnlyReactiveProperty<string> userName, ScaledTextureLoader photo, IList<KeyValuePair<string, string>> properties)
+        {
+            this.NetworkUserID = networkUserID;
+            this.UserName = userName;
+            this.Photo = photo;
+            this.Properties = properties;
+        }
+
+        #region Properties
+
+        public string NetworkUserID { get; }
+        public IReadOnlyReactiveProperty<string> UserName { get; }
+        public ScaledTextureLoader Photo { get; }
+        /// <summary>
+        /// Always null; online status is not exposed for these users.
+        /// </summary>
+        public IReadOnlyReactiveProperty<Shared.ProtoMessages.Contacts.OnlineStatus> OnlineStatus { get; } = null;
+        public IList<KeyValuePair<string, string>> Properties { get; }
+
+        #endregion
+
+        #region Builder
+
+        internal class Builder
+        {
+            public FacebookUserInfo Build(User u)
+            {
+                // Both caches are created per build, so two builds for the same user do not share
+                // cached photos.
+                var imageCacheLarge = new CroppedTextureCache(u.ImageSrc.ToURL());
+                var imageCacheSmall = new CroppedTextureCache(u.ImageThumbSrc.ToURL());
+
+                return new FacebookUserInfo(
+                    u.UserId,
+                    new ReactiveProperty<string>(u.UserName),
+                    new ScaledTextureLoader(res => res <= 128
+                                                       ? imageCacheSmall.LoadCroppedAndScaled(res)
+                                                       : imageCacheLarge.LoadCroppedAndScaled(res)),
+                    u.Properties
+                     .Select(p => new KeyValuePair<string, string>(p.Name, p.Value))
+                     .ToList()
+                );
+            }
+
+            public static FacebookUserInfo BuildLocalUser()
+            {
+                // The local user has an empty id and no photo or properties, so callers reading
+                // those must handle null.
+                return new FacebookUserInfo("", new ReactiveProperty<string>("[Local]"), null, null);
+            }
+        }
+
+        #endregion
+    }
+}
