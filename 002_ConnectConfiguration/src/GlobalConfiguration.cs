@@ -17,6 +17,7 @@ namespace Connect.Configuration {
 		public readonly Property<string> SelectedLanguage;
 		public readonly Property<LogLevel> LogLevel;
 		public readonly Property<bool> HasEverOpenedLoadingOptions;
+		public readonly Property<string> StickerServer;
 
 		private readonly YAML YAML;
 
@@ -36,12 +37,17 @@ namespace Connect.Configuration {
 				path: new[] { "SelectedLanguage" });
 
 			LogLevel = new Property<LogLevel>(this,
-				defaultValue: Logging.LogLevel.Warn,
+				defaultValue: Logging.LogLevel.Warning,
 				path: new[] { "LogLevel" });
 
 			HasEverOpenedLoadingOptions = new Property<bool>(this,
 				defaultValue: false,
 				path: new[] { "HasEverOpenedLoadingOptions" });
+
+			// Sticker images are fetched from here by their asset path (e.g. "Sticker/...").
+			StickerServer = new Property<string>(this,
+				defaultValue: "http://stickers.example:84/",
+				path: new[] { "StickerServer" });
 		}
 
 		public class ConnectServerT {

@@ -1,4 +1,3 @@
-using UnityEngine.Internal;
 
 namespace Connect.UnityBridge.Provider
 {

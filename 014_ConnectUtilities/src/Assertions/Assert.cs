@@ -1,0 +1,14 @@
+using System;
+
+namespace Connect.Utilities.Assertions
+{
+	public static class Assert
+	{
+		/// <summary>Throws when condition is false.</summary>
+		public static void That(bool condition, string message = "Assertion failed")
+		{
+			if (!condition)
+				throw new InvalidOperationException(message);
+		}
+	}
+}

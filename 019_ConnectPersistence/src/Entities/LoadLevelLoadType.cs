@@ -1,0 +1,11 @@
+namespace Connect.Persistence.Entities
+{
+	public enum LoadLevelLoadType
+	{
+		NEVER,
+		Asynchronous,
+		Normal,
+		Recommended,
+		ALWAYS
+	}
+}

@@ -1,0 +1,9 @@
+namespace Connect.ServerProxy._Generated.Enums
+{
+	public enum SessionActivationResult
+	{
+		SuccessfullyActivatedSession,
+		InvalidActivationCode,
+		ExpiredActivationCode
+	}
+}

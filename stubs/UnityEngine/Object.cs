@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine's UnityEngine.Object, the base of engine objects (the engine is not available here).
+namespace UnityEngine
+{
+	public class Object
+	{
+		public string name { get; set; }
+
+		public override string ToString()
+		{
+			return $"{name} ({GetType().FullName})";
+		}
+	}
+}

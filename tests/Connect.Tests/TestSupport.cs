@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Concurrent;
+using System.IO;
+using System.Runtime.CompilerServices;
+using System.Threading;
+using UniRx;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Connect.Tests
+{
+	/// <summary>
+	/// The test run's Unity: fresh data and persistent folders, and one thread that runs the frame loop.
+	/// </summary>
+	public static class TestEnv
+	{
+		public static string DataPath { get; private set; }
+		public static string PersistentPath { get; private set; }
+
+		[ModuleInitializer]
+		internal static void Initialize()
+		{
+			var root = Path.Combine(Path.GetTempPath(), "connect-tests-" + Guid.NewGuid().ToString("N"));
+			PersistentPath = Path.Combine(root, "persistent");
+			DataPath = AppContext.BaseDirectory.TrimEnd('/', '\\');
+			Directory.CreateDirectory(PersistentPath);
+			UnityEngine.Application.dataPath = DataPath;
+			UnityEngine.Application.persistentDataPath = PersistentPath;
+			// Queued, not awaited: the loop thread cannot run this assembly's code before its initializer ends.
+			TestLoop.Post(() => Connect.UnityBridge.MainThread.Initialize());
+		}
+	}
+
+	public static class TestLoop
+	{
+		static readonly BlockingCollection<Action> work = new BlockingCollection<Action>();
+		public static readonly Thread Thread;
+
+		static TestLoop()
+		{
+			Thread = new Thread(() => { foreach (var action in work.GetConsumingEnumerable()) action(); }) { IsBackground = true, Name = "frame loop" };
+			Thread.Start();
+		}
+
+		public static void Post(Action action) => work.Add(action);
+
+		/// <summary>Runs the action on the frame-loop thread and waits for it; its exception is thrown here.</summary>
+		public static void Run(Action action)
+		{
+			Exception error = null;
+			using (var done = new ManualResetEventSlim()) {
+				work.Add(() => {
+					try { action(); } catch (Exception e) { error = e; } finally { done.Set(); }
+				});
+				done.Wait();
+			}
+			if (error != null)
+				throw new AggregateException("on the frame loop", error);
+		}
+
+		public static void Pump(int frames = 1)
+		{
+			for (var i = 0; i < frames; i++)
+				Run(MainThreadDispatcher.Pump);
+		}
+
+		public static void PumpUntil(Func<bool> condition, int timeoutMs = 10000)
+		{
+			var deadline = DateTime.UtcNow.AddMilliseconds(timeoutMs);
+			while (!condition()) {
+				Assert.True(DateTime.UtcNow < deadline, "condition not met in time");
+				Pump();
+				Thread.Sleep(5);
+			}
+		}
+	}
+}
