@@ -358,13 +358,13 @@ namespace Connect.Account.ViewModels
                             {
                                 switch (result)
                                 {
-                                    case SessionActivationResult.Success:
+                                    case SessionActivationResult.SuccessfullyActivatedSession:
                                         AccountService.CreateAccount(model.Result.Value);
                                         break;
-                                    case SessionActivationResult.InvalidToken:
+                                    case SessionActivationResult.InvalidActivationCode:
                                         model.StatusMessage.Value = Translator.tr("Startup.RegisterScreen.InvalidActivationCode");
                                         break;
-                                    case SessionActivationResult.ExpiredToken:
+                                    case SessionActivationResult.ExpiredActivationCode:
                                         model.StatusMessage.Value = Translator.tr("Startup.RegisterScreen.ExpiredActivationCode");
                                         // Clearing the code moves the screen into the
                                         // request-new-code phase.

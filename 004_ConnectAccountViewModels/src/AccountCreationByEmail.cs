@@ -112,7 +112,7 @@ namespace Connect.Account.ViewModels
                         model.ActivationCode.IsVisible.Value = !x;
                     });
 
-                currentPhase.Switch(x =>
+                currentPhase.Switch<Phase, string>(x =>
                 {
                     x.Case(Phase.SubmitAccountDetails).Return(Translator.tr("Startup.RegisterScreen.CreateAccount"));
                     x.Case(Phase.SubmitActivationCode).Return(Translator.tr("Startup.RegisterScreen.SubmitActivationCode"));
@@ -134,7 +134,7 @@ namespace Connect.Account.ViewModels
                 var currentlyExecutingSubmitAction = new ReactiveProperty<bool>(false);
                 ObservableUtils.AllTrue(
                         currentlyExecutingSubmitAction.IsFalse(),
-                        currentPhase.Switch(x =>
+                        currentPhase.Switch<Phase, bool>(x =>
                         {
                             x.Case(Phase.SubmitAccountDetails).Return(model.EmailAddress.Text.IsNotNullOrEmpty());
                             x.Case(Phase.SubmitActivationCode).Return(true);
@@ -150,7 +150,7 @@ namespace Connect.Account.ViewModels
                 // completes without a value, the button stays disabled.
                 model.SubmitButton.ClickCommand.Do(_ => currentlyExecutingSubmitAction.Value = true)
                     .Select(_ => currentPhase.Value)
-                    .Switch(x =>
+                    .Switch<Phase, IObservable<Unit>>(x =>
                     {
                         x.Case(Phase.SubmitAccountDetails).Return(SubmitAccountDetails(model, activationCodeExpirationDate));
                         x.Case(Phase.SubmitActivationCode).Return(SubmitActivationCode(model));
@@ -246,15 +246,15 @@ namespace Connect.Account.ViewModels
                     {
                         switch (result)
                         {
-                            case SessionActivationResult.Success:
+                            case SessionActivationResult.SuccessfullyActivatedSession:
                                 // Only a successful activation creates the local account, from the
                                 // result of the earlier CreateAccount call.
                                 AccountService.CreateAccount(model.Result.Value);
                                 break;
-                            case SessionActivationResult.UnknownSession:
+                            case SessionActivationResult.InvalidActivationCode:
                                 model.StatusMessage.Value = Translator.tr("Startup.RegisterScreen.InvalidActivationCode");
                                 break;
-                            case SessionActivationResult.Expired:
+                            case SessionActivationResult.ExpiredActivationCode:
                                 model.StatusMessage.Value = Translator.tr("Startup.RegisterScreen.ExpiredActivationCode");
                                 // Clearing the code after expiry returns the phase to requesting a
                                 // new code, which re-enables the countdown label.

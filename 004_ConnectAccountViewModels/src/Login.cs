@@ -3,8 +3,6 @@ using Connect.GUISupport;
 using UniRx;
 using Connect.GUISupport.FormElements;
 using Connect.Account.Internal;
-using Connect.Account.Events;
-using Connect.Events;
 using Connect.Translation;
 
 

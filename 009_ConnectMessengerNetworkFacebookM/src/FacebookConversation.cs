@@ -130,7 +130,7 @@ namespace Connect.MessengerNetwork.Facebook.Models
                 var sentByConnectSpamFrequency = TimeSpan.FromDays(2);
                 // Tracks the latest send time of any sent message, starting from DateTime.MinValue
                 // so that the first outgoing text in a conversation carries the suffix.
-                var lastSpamTime = props.Messages.ObserveAddAndReplay().Select(ae => ae.Value).Where(m => m.Sent.Value).Select(m => m.TimeSent.Value.Value).Max().ToReactiveProperty(DateTime.MinValue);
+                var lastSpamTime = props.Messages.ObserveAddAndReplay().Select(ae => ae.Value).Where(m => m.TimeSent.Value.HasValue).Select(m => m.TimeSent.Value.Value).Max().ToReactiveProperty(DateTime.MinValue);
                 var sendTextMessageCommand = Command.Create<string>(text =>
                 {
                     // The suffix is added only when no sent message is newer than two days.
@@ -181,7 +181,7 @@ namespace Connect.MessengerNetwork.Facebook.Models
                     stickerPath = stickerPath.Replace("Assets/Connect/FrontEnd/ItemGallery/Objects3D/General/", "Objects3D/");
                     stickerPath = stickerPath.Replace("Assets/Connect/FrontEnd/ItemGallery/Sticker/", "Sticker/");
 
-                    var webaddress = "http://stickers.example:84/" + stickerPath;
+                    var webaddress = Connect.Configuration.GlobalConfiguration.Instance.StickerServer.Get() + stickerPath;
 
                     System.Net.WebClient webClient = new System.Net.WebClient();
 

@@ -3,11 +3,6 @@ using UniRx;
 
 namespace Connect.Startup
 {
-	public interface IWaitingContext
-	{
-		ISubject<Unit> OnOptionalModuleQueryCompleted { get; }
-	}
-
 	/// <summary>
 	/// Completion is signalled by OnCompleted, not OnNext. Once completed, a subject stays
 	/// completed, so later subscribers receive the completion immediately.

@@ -14,6 +14,8 @@ namespace Connect.GUISupport
 			_url = url;
 		}
 
+		public string Url => _url;
+
 		public override string ToString() => _url;
 
 		public override bool Equals(object obj) => obj is URL other && other._url == _url;

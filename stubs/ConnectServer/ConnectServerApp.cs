@@ -54,7 +54,8 @@ namespace ConnectServer
 			var app = builder.Build();
 			var state = new ServerState(ServerData.Load(Path.Combine(AppContext.BaseDirectory, "connect-server-data.json")));
 
-			app.UseStaticFiles();
+			// Asset bundles have no file extension and .apk no registered type: every file is served.
+			app.UseStaticFiles(new StaticFileOptions { ServeUnknownFileTypes = true });
 			app.MapGet("/api/ping", () => "pong");
 
 			app.MapPost("/api/Account/GetAvailableUserRanks", () => new { RankWithoutKickstarter = state.NextRank() });

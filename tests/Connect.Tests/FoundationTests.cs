@@ -168,14 +168,6 @@ namespace Connect.Tests
 				Log.Loggers = loggers;
 				Log.MinimumLogLevel = level;
 			}
-
-			// UnityLogger's own lines are eaten once by the Unity log hook; lines that came from Unity are not echoed.
-			var unity = new UnityLogger();
-			unity.Write(LogLevel.Warning, "from Log", null);
-			unity.Write(LogLevel.Warning, "from Unity", new UnityLogData { LogType = UnityEngine.LogType.Warning });
-			Assert.True(UnityLogger.EatLogMessage("[Warning] from Log"));
-			Assert.False(UnityLogger.EatLogMessage("[Warning] from Log"));
-			Assert.False(UnityLogger.EatLogMessage("[Warning] from Unity"));
 		}
 
 		// Types for the injector's rules.

@@ -65,7 +65,7 @@ namespace Connect.AutoUpdater.Internal
         public IObservable<Progress> DownloadUpdate()
         {
             var p =
-                $"{GlobalConfiguration.Instance.ConnectServer.Protocol}://{GlobalConfiguration.Instance.ConnectServer.URL}/static/{Context.BuildConfiguration.AppName}.apk";
+                GlobalConfiguration.Instance.ConnectServer.MakeURL($"static/{Context.BuildConfiguration.AppName}.apk");
 
             var canDownload = NetworkStatus.HasWIFI
                 .CombineLatest(AppSettings.DownloadOnlyWithWIFI,

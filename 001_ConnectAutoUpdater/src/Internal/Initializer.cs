@@ -15,6 +15,10 @@ namespace Connect.AutoUpdater.Internal
 
         public void Initialize()
         {
+            AutoUpdaterService.CheckPostUpdate();
+            AutoUpdaterService.Update
+                .Where(updateType => updateType == UpdateType.Foreground)
+                .Subscribe(_ => ScreenSpaceViewStack.Load(UpdateInProgressBuilder.Build()));
         }
     }
 }

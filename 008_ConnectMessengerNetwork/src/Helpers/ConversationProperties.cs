@@ -39,6 +39,35 @@ namespace Connect.MessengerNetwork.Helpers
             MarkAllAsReadCommand = markAllAsReadCommand;
         }
 
+        /// <summary>
+        /// The message list of a conversation and what follows from it: new messages go to the end,
+        /// older ones (paged in newest first) to the front.
+        /// </summary>
+        public static ConversationProperties Create(IUserInfo localUser)
+        {
+            var addNewMessageCommand = new ReactiveCommand<IMessage>();
+            var addOldMessageCommand = new ReactiveCommand<IMessage>();
+            var markAllAsReadCommand = new ReactiveCommand();
+
+            var messages = new ReactiveDeque<IMessage>();
+            addNewMessageCommand.Subscribe(m => messages.AddLast(m));
+            addOldMessageCommand.Subscribe(m => messages.AddFirst(m));
+
+            // A new message is the last one of its sender; an old one only while none is known.
+            var myLastMessage = new ReactiveProperty<IMessage>();
+            var theirLastMessage = new ReactiveProperty<IMessage>();
+            ReactiveProperty<IMessage> lastMessageOf(IMessage m) => m.Sender == localUser ? myLastMessage : theirLastMessage;
+            addNewMessageCommand.Subscribe(m => lastMessageOf(m).Value = m);
+            addOldMessageCommand.Where(m => lastMessageOf(m).Value == null).Subscribe(m => lastMessageOf(m).Value = m);
+
+            markAllAsReadCommand.Subscribe(_ => messages.ForEach(m => m.MarkAsRead()));
+
+            var conversationStatus = GetConversationStatus(localUser, addNewMessageCommand, markAllAsReadCommand);
+
+            return new ConversationProperties(addNewMessageCommand, addOldMessageCommand, messages,
+                myLastMessage, theirLastMessage, conversationStatus, markAllAsReadCommand);
+        }
+
         #region Initialization helper methods
         
         private static IReadOnlyReactiveProperty<ConversationStatus> GetConversationStatus(

@@ -18,7 +18,7 @@ namespace Connect.MessengerNetwork.Interfaces
         
         [NotNull] IReadOnlyReactiveProperty<string> UserName { get; }
         [CanBeNull] ScaledTextureLoader Photo { get; }
-        [CanBeNull] IReadOnlyReactiveProperty<Contacts.OnlineStatus> OnlineStatus { get; }
+        [CanBeNull] IReadOnlyReactiveProperty<Shared.ProtoMessages.Contacts.OnlineStatus> OnlineStatus { get; }
         [CanBeNull] IList<KeyValuePair<string, string>> Properties { get; }
     }
 

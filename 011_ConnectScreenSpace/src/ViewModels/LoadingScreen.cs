@@ -75,7 +75,7 @@ namespace Connect.ScreenSpace.ViewModels {
                 // True only while the latest progress reports that Wi-Fi is required; it starts
                 // false so the mobile-data button stays hidden until a progress value arrives.
                 var noWIFIError = downloadProgress
-                    .Select(p => p.DownloadError == DownloadProgress.ErrorType.WifiRequired)
+                    .Select(p => p.DownloadError == DownloadProgress.ErrorType.NoWIFI)
                     .ToReactiveProperty(false);
 
                 return new LoadingScreen(
@@ -99,9 +99,19 @@ namespace Connect.ScreenSpace.ViewModels {
                 // be tried again without Wi-Fi.
                 forceDownload.WhereTrue().Subscribe(_ => checkForDownloads.Value = true);
                 
-                // DelayFrame(1) moves the write to the next frame, so checkForDownloads is not set
-                // again while CombineLatest is still emitting from the same property.
-                checkForDownloads.CombineLatest(isDownloading, (check, downloading) => check && !downloading).WhereTrue().DelayFrame(1).Subscribe(_ => checkForDownloads.Value = true);
+                // A due check starts the download of the missing assets one frame later (DelayFrame(1)
+                // keeps the flags from being written while CombineLatest is still emitting from them);
+                // pressing the mobile-data button switches to a download that does not wait for Wi-Fi.
+                checkForDownloads.CombineLatest(isDownloading, (check, downloading) => check && !downloading).WhereTrue().DelayFrame(1).Subscribe(_ => {
+                    checkForDownloads.Value = false;
+                    isDownloading.Value = true;
+                    forceDownload.Select(force => AssetLoaderService.DownloadRelevantAssets(force).DoOnCompleted(() => isDownloading.Value = false)).Switch()
+                        .Subscribe(progressSubject.OnNext, e => {
+                            downloadFailed.Value = true;
+                            appSettings.PatchingFailedBefore.Value++;
+                            isDownloading.Value = false;
+                        });
+                });
                 // If relevant assets are missing, a download check is requested.
                 AssetLoaderService.HasDownloadedRelevantAssets().WhereFalse().Subscribe(_ => checkForDownloads.Value = true);
                 
@@ -171,11 +181,11 @@ namespace Connect.ScreenSpace.ViewModels {
                         switch (p.DownloadError) {
                             // Each error state maps to a waiting message; a null error means the
                             // download is running and its progress is appended.
-                            case DownloadProgress.ErrorType.NotStarted:
+                            case DownloadProgress.ErrorType.InQueue:
                                 return Translator.tr("R.WaitingForDownloadToStart");
-                            case DownloadProgress.ErrorType.WifiRequired:
+                            case DownloadProgress.ErrorType.NoWIFI:
                                 return Translator.tr("R.WaitingForWIFI");
-                            case DownloadProgress.ErrorType.InternetRequired:
+                            case DownloadProgress.ErrorType.NoInternet:
                                 return Translator.tr("R.WaitingForInternetConnection");
                             case null:
                                 return Translator.tr("R.DownloadingAssets") + " .. " + p.FormattedProgressLong;

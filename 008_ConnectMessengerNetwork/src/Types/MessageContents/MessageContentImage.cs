@@ -44,7 +44,7 @@ namespace Connect.MessengerNetwork.Types.MessageContents
         {
             [Inject] private IFileService FileService;
 
-            public MessageContentImage Build(Chat.ChatMessagePayloadImage payload)
+            public MessageContentImage Build(Shared.ProtoMessages.Chat.ChatMessagePayloadImage payload)
             {
                 var vm = new MessageContentImage();
                 vm.FileID = payload.FileId.ToGuid();

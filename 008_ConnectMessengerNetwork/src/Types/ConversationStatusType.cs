@@ -1,0 +1,10 @@
+namespace Connect.MessengerNetwork.Types
+{
+    public enum ConversationStatusType
+    {
+        Neutral,
+        HasUnread,
+        WaitingForMyResponse,
+        WaitingForTheirResponse
+    }
+}

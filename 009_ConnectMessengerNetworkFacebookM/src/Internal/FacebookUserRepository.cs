@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+using Connect.MessengerNetwork.Facebook.Models;
+using Connect.MessengerNetwork.Interfaces;
+using JetBrains.Annotations;
+using UniRx;
+using Zenject;
+
+namespace Connect.MessengerNetwork.Facebook.Internal
+{
+    /// <summary>
+    /// The local user and the users the plugin lists, by their network user ID.
+    /// </summary>
+    internal class FacebookUserRepository
+    {
+        public static readonly IUserInfo LocalUser = FacebookUserInfo.Builder.BuildLocalUser();
+
+        [Inject] private FacebookPlugin FacebookPlugin;
+        [Inject] private FacebookUserInfo.Builder FacebookUserInfoBuilder;
+
+        private readonly Dictionary<string, IUserInfo> _users = new Dictionary<string, IUserInfo>();
+
+        [Inject]
+        private void LoadUsers()
+        {
+            FacebookPlugin.GetUsers().Subscribe(result =>
+            {
+                foreach (var user in result.Users)
+                    _users[user.UserId] = FacebookUserInfoBuilder.Build(user);
+            });
+        }
+
+        [CanBeNull]
+        public IUserInfo GetUserInfo(string networkUserID)
+        {
+            return networkUserID != null && _users.TryGetValue(networkUserID, out var user) ? user : null;
+        }
+    }
+}

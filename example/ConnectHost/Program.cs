@@ -1,0 +1,108 @@
+// The example host: does Unity's part for the Connect client (DESIGN.md section 4). It plays an
+// Android device, sets the engine stand-in's paths, hands the app its providers and device plugins,
+// starts it, resolves what the scene would inject and runs the frame loop; the console is the view.
+// Usage: ConnectHost <server port>  (or CONNECT_SERVER_PORT); persistent data in CONNECT_HOST_DATA,
+// by default <local application data>/ConnectHost.
+using System;
+using System.IO;
+using System.Threading;
+using Connect.Configuration;
+using Connect.DependencyInjection;
+using Connect.GUISupport;
+using Connect.NativePluginInteraction.Plugins;
+using Connect.ScreenSpace;
+using Connect.Startup;
+using Connect.UnityBridge;
+using UniRx;
+using UnityEngine;
+
+namespace ConnectHost
+{
+	static class Program
+	{
+		static void Main(string[] args)
+		{
+			var port = args.Length > 0 ? args[0] : Environment.GetEnvironmentVariable("CONNECT_SERVER_PORT");
+			if (string.IsNullOrEmpty(port)) {
+				Console.WriteLine("Usage: ConnectHost <port of the Connect server stand-in on localhost>");
+				return;
+			}
+			var persistent = Environment.GetEnvironmentVariable("CONNECT_HOST_DATA")
+				?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ConnectHost");
+			Directory.CreateDirectory(persistent);
+			Application.dataPath = AppContext.BaseDirectory.TrimEnd('/', '\\');
+			Application.persistentDataPath = persistent;
+			Console.WriteLine($"Persistent data: {persistent}");
+
+			// config.yaml in the persistent folder points the app at the server stand-in.
+			var server = GlobalConfiguration.Instance.ConnectServer;
+			server.Protocol.Set("http");
+			server.URL.Set("localhost");
+			server.Port.Set(port);
+
+			// The device plugins, as the Android build registers them.
+			Injector.RegisterInstance(new AndroidUpdatePlugin());
+			Injector.RegisterInstance(new AndroidSMSPlugin());
+			Injector.RegisterInstance(new AndroidPhonePlugin());
+			Injector.RegisterInstance(new AndroidToastPlugin());
+
+			var providers = new HostProviders();
+			var loadLevels = new LoadLevelProvider();
+			StartupScript.Initialize(new InitializationContext
+			{
+				BuildConfiguration = new BuildConfiguration { AppName = "Connect", AppVersion = 1, GitBranch = "example", IsDebugBuild = true, IsReleaseBuild = false },
+				UnityBridgeProviders = new UnityBridgeProviders
+				{
+					AudioClipProvider = providers,
+					ContactColorsProvider = providers,
+					ContactSpritesProvider = providers,
+					FirebaseProvider = providers,
+					FocusObjectProvider = providers,
+					GameSpritesProvider = providers,
+					HardwareButtonProvider = providers,
+					LoadLevelAssetBundleProvider = loadLevels,
+					MobileKeyboardProvider = providers,
+					NativePluginMessageProvider = providers,
+					NetworkSpriteProvider = providers,
+					NotificationCountSpriteProvider = providers,
+					ProfilePlaceholderProvider = providers,
+				}
+			});
+
+			StartupScript.Start();
+
+			// What the scene injects: its view stacks, shown by the console.
+			var view = new ConsoleView(new ViewStack[]
+			{
+				Injector.Resolve<ScreenSpaceViewStack>(),
+			});
+
+			var quit = false;
+			new Thread(() =>
+			{
+				for (var line = Console.ReadLine(); line != null && line.Trim() != "quit"; line = Console.ReadLine()) {
+					var typed = line;
+					MainThreadDispatcher.Post(() => view.Input(typed));
+				}
+				quit = true;
+			}) { IsBackground = true }.Start();
+			view.Input("help");
+
+			// The frame loop, about 60 frames a second.
+			var clock = System.Diagnostics.Stopwatch.StartNew();
+			while (!quit) {
+				var frameStart = clock.Elapsed;
+				try {
+					MainThreadDispatcher.Pump();
+					loadLevels.Update();
+					view.Update();
+				} catch (Exception e) {
+					Debug.LogException(e);
+				}
+				var rest = TimeSpan.FromSeconds(1.0 / 60) - (clock.Elapsed - frameStart);
+				if (rest > TimeSpan.Zero)
+					Thread.Sleep(rest);
+			}
+		}
+	}
+}
