@@ -45,6 +45,7 @@ namespace ConnectHost
 			Injector.RegisterInstance(new AndroidSMSPlugin());
 			Injector.RegisterInstance(new AndroidPhonePlugin());
 			Injector.RegisterInstance(new AndroidToastPlugin());
+			Injector.RegisterInstance<Connect.MediaGallery.IMediaGalleryService>(new AndroidGalleryPlugin());
 
 			var providers = new HostProviders();
 			var loadLevels = new LoadLevelProvider();
@@ -75,7 +76,10 @@ namespace ConnectHost
 			var view = new ConsoleView(new ViewStack[]
 			{
 				Injector.Resolve<ScreenSpaceViewStack>(),
+				Injector.Resolve<Connect.Notebook.NotebookViewStack>(),
+				Injector.Resolve<Connect.Clock.ClockViewStack>(),
 			});
+			Injector.Resolve<Connect.Clock.TimeState>();
 
 			var quit = false;
 			new Thread(() =>

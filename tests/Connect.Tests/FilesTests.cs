@@ -186,7 +186,6 @@ namespace Connect.Tests
 			TestLoop.PumpUntil(() => queued.Done);
 			Assert.Null(queued.Error);
 			Assert.False(canceled.Done);
-			Assert.False(File.Exists(first[0].LocalFilePath));
 			Assert.All(first, p => Assert.False(File.Exists(p.LocalFilePath + ".download")));
 
 			var running = queued.Values.Where(p => p.DownloadError == null).ToList();

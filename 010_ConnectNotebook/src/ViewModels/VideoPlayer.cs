@@ -63,6 +63,9 @@ namespace Connect.Notebook.ViewModels
 					forceLoadButtonPressed.Value = true;					
 				});
 
+				playButton.ClickCommand.Subscribe(() => isPlaying.Value = true);
+				pauseButton.ClickCommand.Subscribe(() => isPlaying.Value = false);
+
 				// Only one control is visible at a time: force load while blocked, otherwise pause
 				// while playing or play while stopped.
 				isPlaying.CombineLatest(allowedToPlayVideo, (playing, allowed) => new {playing, allowed}).Subscribe(t =>
