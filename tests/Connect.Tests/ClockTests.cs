@@ -39,17 +39,6 @@ namespace Connect.Tests
 		static ItemStack[] Owned(params Guid[] ids) =>
 			ids.Select(id => new ItemStack { ItemDefinitionId = id.ToUUID(), Count = 1 }).ToArray();
 
-		static T Await<T>(IObservable<T> source)
-		{
-			var values = new List<T>();
-			Exception error = null;
-			var done = false;
-			TestLoop.Run(() => source.Subscribe(values.Add, e => { error = e; done = true; }, () => done = true));
-			TestLoop.PumpUntil(() => done);
-			if (error != null) throw error;
-			return values.Last();
-		}
-
 		/// <summary>The server drops out and comes back, so the item service restores the items again.</summary>
 		static void ServerComesBack()
 		{
@@ -110,9 +99,9 @@ namespace Connect.Tests
 		public void ClockViewStack_ShowsTheOwnedWatchSkinWithUnscaledTime_EmptyWithoutWatch()
 		{
 			var server = ServerFixture.Server;
-			var created = Await(new AccountWebService().CreateAccount(new AccountWebService.AccountInfo { PhoneNumber = TestAccountPhone }, new AccountWebService.DeviceInfo()));
+			var created = TestLoop.Await(new AccountWebService().CreateAccount(new AccountWebService.AccountInfo { PhoneNumber = TestAccountPhone }, new AccountWebService.DeviceInfo()));
 			Assert.Null(created.ErrorMessage);
-			Await(new SessionWebService().ActivateSession(server.LastActivationCode(TestAccountPhone)));
+			TestLoop.Await(new SessionWebService().ActivateSession(server.LastActivationCode(TestAccountPhone)));
 			var items = server.State.Data.Items;
 			var fromDataFile = items[TestAccountPhone];
 			try {

@@ -45,14 +45,6 @@ namespace Connect.Tests
 			return watch;
 		}
 
-		static T Await<T>(IObservable<T> source)
-		{
-			var watch = Watching(source);
-			TestLoop.PumpUntil(() => watch.Done);
-			if (watch.Error != null) throw watch.Error;
-			return watch.Last;
-		}
-
 		static IFileService Service()
 		{
 			IFileService service = null;
@@ -88,7 +80,7 @@ namespace Connect.Tests
 			return new Paths(GlobalConfiguration.Instance.ConnectServer.MakeURL("static/Tests/Files/" + name), target);
 		}
 
-		static T Read<T>(Func<DatabaseContext, T> read) => Await(Database.Read(read));
+		static T Read<T>(Func<DatabaseContext, T> read) => TestLoop.Await(Database.Read(read));
 
 		/// <summary>Runs the action with the client pointed at a port nobody listens on.</summary>
 		static void WithoutServer(Action action)
@@ -109,21 +101,21 @@ namespace Connect.Tests
 			var photo = Bytes(2000);
 			var known = files.AddFileWithoutUpload(Source("photo.jpg", photo).ToURL());
 			var copy = Storage.PersistentFilePath($"Files/{known}.jpg");
-			WithoutServer(() => Assert.Equal(copy.ToURL(), Await(files.GetURL(known))));
+			WithoutServer(() => Assert.Equal(copy.ToURL(), TestLoop.Await(files.GetURL(known))));
 			Assert.Equal(photo, File.ReadAllBytes(copy));
 
 			var id = Guid.NewGuid();
 			var note = Bytes(300);
 			Server.State.StoreFile(new StoredFile(id, "note.txt", note));
-			var url = Await(files.GetURL(id));
+			var url = TestLoop.Await(files.GetURL(id));
 			Assert.Equal(Storage.PersistentFilePath($"Files/{id}.txt").ToURL(), url);
 			Assert.Equal(note, File.ReadAllBytes(url.ToFilePath()));
 			var record = Read(db => db.Files.Single(f => f.ID == id));
 			Assert.Equal("note.txt", record.FileName);
 			Assert.Equal(url, record.URL);
-			WithoutServer(() => Assert.Equal(url, Await(files.GetURL(id))));
+			WithoutServer(() => Assert.Equal(url, TestLoop.Await(files.GetURL(id))));
 
-			Assert.ThrowsAny<Exception>(() => Await(files.GetURL(Guid.NewGuid())));
+			Assert.ThrowsAny<Exception>(() => TestLoop.Await(files.GetURL(Guid.NewGuid())));
 			Assert.Throws<InvalidOperationException>(() => files.GetURL(Guid.Empty));
 		}
 

@@ -34,7 +34,7 @@ namespace Connect.Tests
 		static readonly string Static = GlobalConfiguration.Instance.ConnectServer.MakeURL("static/");
 		static readonly long Past = DateTime.UtcNow.AddDays(-10).ToUnixTimestamp();
 		// Asked before the device plugin is registered.
-		static readonly bool LoginWithoutPlugin = Await(new MultiMessengerPluginGateway(FacebookPlugin.NetworkID).TryLogin(Me, Password)).Single();
+		static readonly bool LoginWithoutPlugin = TestLoop.AwaitAll(new MultiMessengerPluginGateway(FacebookPlugin.NetworkID).TryLogin(Me, Password)).Single();
 		static readonly AndroidMultiMessengerPlugin Plugin = new AndroidMultiMessengerPlugin(FacebookPlugin.NetworkID, Me, Password);
 		static readonly FacebookPlugin Gateway;
 		static readonly IUserInfo Anna;
@@ -44,7 +44,7 @@ namespace Connect.Tests
 			Plugin.AddUser(new User { UserId = "anna", UserName = "Anna", ImageSrc = Static + "Sticker/Duck.png", ImageThumbSrc = Static + "Objects3D/Ball.png", Properties = { new UserProperty { Name = "City", Value = "Berlin" } } });
 			Injector.RegisterInstance(Plugin);
 			Gateway = Get<FacebookPlugin>();
-			Assert.True(Await(Gateway.TryLogin(Me, Password)).Single());
+			Assert.True(TestLoop.AwaitAll(Gateway.TryLogin(Me, Password)).Single());
 			var users = Get<FacebookUserRepository>();
 			TestLoop.PumpUntil(() => users.GetUserInfo("anna") != null);
 			Anna = users.GetUserInfo("anna");
@@ -96,7 +96,7 @@ namespace Connect.Tests
 			var image = Path.Combine(ConnectServerApp.WebRoot, "static/Sticker/Duck.png").ToURL();
 			var fileId = Run(() => Injector.Resolve<IFileService>().AddFileWithoutUpload(image));
 			var content = Run(() => Injector.Resolve<MessageContentImage.Builder>().Build(new ChatMessagePayloadImage { FileId = fileId.ToUUID(), Width = 256, Height = 256, ThumbnailBytes = ByteString.CopyFrom(thumbnail) }));
-			var textures = Await(content.Texture.Load(128));
+			var textures = TestLoop.AwaitAll(content.Texture.Load(128));
 			Assert.Equal(2, textures.Count);
 			Assert.Equal(thumbnail, textures[0].EncodedBytes);
 			Assert.Equal((128, 128), (textures[1].width, textures[1].height));
@@ -111,18 +111,18 @@ namespace Connect.Tests
 		public void Gateway_GoesThroughPlugin_ErrorsEndQuietlyLogged()
 		{
 			Assert.False(LoginWithoutPlugin);
-			Assert.False(Await(Gateway.TryLogin(Me, "wrong")).Single());
+			Assert.False(TestLoop.AwaitAll(Gateway.TryLogin(Me, "wrong")).Single());
 			Plugin.AddConversation("c-gateway", "anna");
 			Plugin.AddMessage("c-gateway", Msg(0, "anna", "One", true));
 			Plugin.AddMessage("c-gateway", Msg(1000, "anna", "Two", true));
 
-			Await(Gateway.SendMessage("c-gateway", "Three", ""));
+			TestLoop.AwaitAll(Gateway.SendMessage("c-gateway", "Three", ""));
 			Assert.Equal(new[] { "anna:One", "anna:Two", "me:Three" }, Stored("c-gateway").Select(m => m.SenderId + ":" + m.Body));
-			Assert.Equal("One", Await(Gateway.GetMessages("c-gateway", 10, (Past + 1000).FromUnixTimestamp())).Single().Message.Single().Body);
-			Await(Gateway.MarkAllAsRead("c-gateway"));
+			Assert.Equal("One", TestLoop.AwaitAll(Gateway.GetMessages("c-gateway", 10, (Past + 1000).FromUnixTimestamp())).Single().Message.Single().Body);
+			TestLoop.AwaitAll(Gateway.MarkAllAsRead("c-gateway"));
 			Assert.DoesNotContain(Stored("c-gateway"), m => m.IsUnread);
 
-			var log = Capture(_ => Assert.Empty(Await(Gateway.GetMessages("c-unknown", 10))));
+			var log = Capture(_ => Assert.Empty(TestLoop.AwaitAll(Gateway.GetMessages("c-unknown", 10))));
 			Assert.Contains(log, line => line.StartsWith("Error in MultiMessengerPlugin") && line.Contains("c-unknown"));
 		}
 
@@ -132,7 +132,7 @@ namespace Connect.Tests
 			Plugin.AddConversation("c-page", "anna");
 			for (var i = 0; i < 120; i++)
 				Plugin.AddMessage("c-page", Msg(i * 1000, "anna", "m" + i));
-			var update = Await(Gateway.GetConversations(0, 100)).Single().Conversations.Single(x => x.ConversationId == "c-page");
+			var update = TestLoop.AwaitAll(Gateway.GetConversations(0, 100)).Single().Conversations.Single(x => x.ConversationId == "c-page");
 			var c = Run(() => Injector.Resolve<FacebookConversation.Builder>().Build(update));
 			TestLoop.PumpUntil(() => c.Messages.Count == 50);
 
@@ -206,8 +206,8 @@ namespace Connect.Tests
 
 			Assert.Equal("Anna", Anna.UserName.Value);
 			Assert.Equal(new KeyValuePair<string, string>("City", "Berlin"), Anna.Properties.Single());
-			Assert.Equal(64, Await(Anna.Photo.Load(128)).Single().width);
-			Assert.Equal(129, Await(Anna.Photo.Load(129)).Single().width);
+			Assert.Equal(64, TestLoop.AwaitAll(Anna.Photo.Load(128)).Single().width);
+			Assert.Equal(129, TestLoop.AwaitAll(Anna.Photo.Load(129)).Single().width);
 		}
 
 		static byte[] Served(string path) => File.ReadAllBytes(Path.Combine(ConnectServerApp.WebRoot, "static", path));
@@ -217,7 +217,7 @@ namespace Connect.Tests
 
 		static string Body(IMessage message) => ((MessageContentText)message.Content).Text;
 
-		static List<Message> Stored(string conversationId) => Await(Gateway.GetMessages(conversationId, 1000)).Single().Message;
+		static List<Message> Stored(string conversationId) => TestLoop.AwaitAll(Gateway.GetMessages(conversationId, 1000)).Single().Message;
 
 		static void Execute<T>(UniRx.ReactiveCommand<T> command, Func<bool> until, T parameter = default)
 		{
@@ -232,18 +232,6 @@ namespace Connect.Tests
 			var result = default(T);
 			TestLoop.Run(() => result = function());
 			return result;
-		}
-
-		static List<T> Await<T>(IObservable<T> source)
-		{
-			var values = new List<T>();
-			Exception error = null;
-			var done = false;
-			TestLoop.Run(() => source.Subscribe(values.Add, e => { error = e; done = true; }, () => done = true));
-			TestLoop.PumpUntil(() => done);
-			if (error != null)
-				throw error;
-			return values;
 		}
 
 		class ListLogger : ILogger

@@ -28,18 +28,6 @@ namespace Connect.Tests
 			_ = ServerFixture.Server;
 		}
 
-		/// <summary>Subscribes on the frame loop, pumps until the sequence ends, returns its last value or throws its error.</summary>
-		static T Await<T>(IObservable<T> source)
-		{
-			var values = new List<T>();
-			Exception error = null;
-			var done = false;
-			TestLoop.Run(() => source.Subscribe(values.Add, e => { error = e; done = true; }, () => done = true));
-			TestLoop.PumpUntil(() => done);
-			if (error != null) throw error;
-			return values.Last();
-		}
-
 		[Fact]
 		public void Reachability_FollowsServerAndOfflineSimulation_WifiFollowsReachabilityValue()
 		{
@@ -101,11 +89,11 @@ namespace Connect.Tests
 			Assert.Equal(content, File.ReadAllBytes(target));
 			Assert.False(File.Exists(target + ".download"));
 
-			Assert.Equal(modified, Await(FileDownload.GetLastModifiedTime(url)));
+			Assert.Equal(modified, TestLoop.Await(FileDownload.GetLastModifiedTime(url)));
 
 			var missingTarget = Path.Combine(TestEnv.PersistentPath, "Downloads", "missing.bin");
 			var error = Assert.Throws<HttpRequestException>(() =>
-				Await(FileDownload.Start(GlobalConfiguration.Instance.ConnectServer.MakeURL("static/Tests/missing.bin"), missingTarget)));
+				TestLoop.Await(FileDownload.Start(GlobalConfiguration.Instance.ConnectServer.MakeURL("static/Tests/missing.bin"), missingTarget)));
 			Assert.Equal(HttpStatusCode.NotFound, error.StatusCode);
 			Assert.False(File.Exists(missingTarget));
 			Assert.False(File.Exists(missingTarget + ".download"));
@@ -114,9 +102,9 @@ namespace Connect.Tests
 		static AccountWebService.CreateAccountResult CreateAccount(string phone, string email)
 		{
 			var crypto = new CryptoService();
-			return Await(new AccountWebService().CreateAccount(
-				new AccountWebService.AccountInfo { PhoneNumber = phone, EmailAddress = email, PublicKey = Await(crypto.GetAccountPublicKey()) },
-				new AccountWebService.DeviceInfo { Identifier = "test-device", Name = "Test", Type = "Handheld", Model = "Test", PublicKey = Await(crypto.GetDevicePublicKey()) }));
+			return TestLoop.Await(new AccountWebService().CreateAccount(
+				new AccountWebService.AccountInfo { PhoneNumber = phone, EmailAddress = email, PublicKey = TestLoop.Await(crypto.GetAccountPublicKey()) },
+				new AccountWebService.DeviceInfo { Identifier = "test-device", Name = "Test", Type = "Handheld", Model = "Test", PublicKey = TestLoop.Await(crypto.GetDevicePublicKey()) }));
 		}
 
 		[Fact]
@@ -124,7 +112,7 @@ namespace Connect.Tests
 		{
 			var accounts = new AccountWebService();
 			var sessions = new SessionWebService();
-			var rankBefore = Await(accounts.GetAvailableUserRanks()).RankWithoutKickstarter;
+			var rankBefore = TestLoop.Await(accounts.GetAvailableUserRanks()).RankWithoutKickstarter;
 			var phone = "+49151" + new System.Random().Next(10000000, 99999999);
 
 			var created = CreateAccount(phone, "");
@@ -135,20 +123,20 @@ namespace Connect.Tests
 			Assert.Matches("^[0-9]{6}$", code);
 
 			var wrong = ((int.Parse(code) + 1) % 1000000).ToString("D6");
-			Assert.Equal(SessionActivationResult.InvalidActivationCode, Await(sessions.ActivateSession(wrong)));
-			Assert.Equal(SessionActivationResult.SuccessfullyActivatedSession, Await(sessions.ActivateSession(code)));
-			Assert.Equal(rankBefore + 1, Await(accounts.GetAvailableUserRanks()).RankWithoutKickstarter);
+			Assert.Equal(SessionActivationResult.InvalidActivationCode, TestLoop.Await(sessions.ActivateSession(wrong)));
+			Assert.Equal(SessionActivationResult.SuccessfullyActivatedSession, TestLoop.Await(sessions.ActivateSession(code)));
+			Assert.Equal(rankBefore + 1, TestLoop.Await(accounts.GetAvailableUserRanks()).RankWithoutKickstarter);
 			Assert.NotNull(CreateAccount(phone, "").ErrorMessage);
 
 			Server.State.ActivationCodeLifetime = TimeSpan.Zero;
 			try {
 				var address = $"{Guid.NewGuid():N}@example.com";
 				Assert.Null(CreateAccount("", address).ErrorMessage);
-				Assert.Equal(SessionActivationResult.ExpiredActivationCode, Await(sessions.ActivateSession(Server.LastActivationCode(address))));
+				Assert.Equal(SessionActivationResult.ExpiredActivationCode, TestLoop.Await(sessions.ActivateSession(Server.LastActivationCode(address))));
 			} finally {
 				Server.State.ActivationCodeLifetime = TimeSpan.FromMinutes(5);
 			}
-			Assert.Equal(rankBefore + 1, Await(accounts.GetAvailableUserRanks()).RankWithoutKickstarter);
+			Assert.Equal(rankBefore + 1, TestLoop.Await(accounts.GetAvailableUserRanks()).RankWithoutKickstarter);
 		}
 
 		[Fact]
@@ -156,25 +144,25 @@ namespace Connect.Tests
 		{
 			var files = new FileWebService();
 			var upload = new FileDTOU { FileID = Guid.NewGuid(), FileName = "photo.jpg", Content = new byte[] { 0, 1, 2, 250, 255 } };
-			Await(files.UploadFile(upload));
+			TestLoop.Await(files.UploadFile(upload));
 
-			var downloaded = Await(files.DownloadFile(upload.FileID));
+			var downloaded = TestLoop.Await(files.DownloadFile(upload.FileID));
 			Assert.Equal("photo.jpg", downloaded.FileName);
 			Assert.Equal(upload.Content, downloaded.Content);
-			Assert.Throws<HttpRequestException>(() => Await(files.DownloadFile(Guid.NewGuid())));
+			Assert.Throws<HttpRequestException>(() => TestLoop.Await(files.DownloadFile(Guid.NewGuid())));
 		}
 
 		[Fact]
 		public void Remoting_VideoInfosFromDataFile_ItemsNeedAnActivatedSession()
 		{
-			var response = Await(Remoting.Call<GetVideoInfosResponse>(new GetVideoInfosRequest { Category = VideoCategory.NotebookTutorial }));
+			var response = TestLoop.Await(Remoting.Call<GetVideoInfosResponse>(new GetVideoInfosRequest { Category = VideoCategory.NotebookTutorial }));
 			var mobile = response.VideoInfos.Single(v => v.Name == "Tutorial: Mobile Version (full)");
 			Assert.Equal(GlobalConfiguration.Instance.ConnectServer.MakeURL("static/Videos/tutorial_mobile.mp4"), mobile.Url);
 
 			var session = ServerSession.ID;
 			try {
 				ServerSession.ID = "unknown";
-				var error = Assert.Throws<HttpRequestException>(() => Await(Remoting.Call<RestoreItemsResponse>(new RestoreItemsRequest())));
+				var error = Assert.Throws<HttpRequestException>(() => TestLoop.Await(Remoting.Call<RestoreItemsResponse>(new RestoreItemsRequest())));
 				Assert.Equal(HttpStatusCode.Unauthorized, error.StatusCode);
 			} finally {
 				ServerSession.ID = session;
@@ -184,10 +172,10 @@ namespace Connect.Tests
 		[Fact]
 		public void Crypto_SameKeysAcrossInstances_DeviceAndAccountDiffer()
 		{
-			var device = Await(new CryptoService().GetDevicePublicKey());
-			var account = Await(new CryptoService().GetAccountPublicKey());
-			Assert.Equal(device, Await(new CryptoService().GetDevicePublicKey()));
-			Assert.Equal(account, Await(new CryptoService().GetAccountPublicKey()));
+			var device = TestLoop.Await(new CryptoService().GetDevicePublicKey());
+			var account = TestLoop.Await(new CryptoService().GetAccountPublicKey());
+			Assert.Equal(device, TestLoop.Await(new CryptoService().GetDevicePublicKey()));
+			Assert.Equal(account, TestLoop.Await(new CryptoService().GetAccountPublicKey()));
 			Assert.NotEqual(device, account);
 			Assert.Equal(294, Convert.FromBase64String(device).Length);
 			Assert.True(File.Exists(Path.Combine(TestEnv.PersistentPath, "Keys", "device.key")));

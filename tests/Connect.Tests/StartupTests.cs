@@ -47,15 +47,7 @@ namespace Connect.Tests
 			return value;
 		}
 
-		static T Await<T>(IObservable<T> source)
-		{
-			var values = new List<T>();
-			TestLoop.Run(() => source.Subscribe(values.Add));
-			TestLoop.PumpUntil(() => values.Count > 0);
-			return values[0];
-		}
-
-		static string Stored(string key) => Await(Database.Read(db => db.Settings.Single(s => s.Key == key).Value));
+		static string Stored(string key) => TestLoop.Await(Database.Read(db => db.Settings.Single(s => s.Key == key).Value));
 		static T Now<T>(IObservable<T> value) => ((IReadOnlyReactiveProperty<T>)value).Value;
 		static void Run(Action action) => TestLoop.Run(action);
 		ViewModel Current => stack.CurrentViewModel.Value;

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using UniRx;
@@ -64,6 +66,21 @@ namespace Connect.Tests
 			for (var i = 0; i < frames; i++)
 				Run(MainThreadDispatcher.Pump);
 		}
+
+		/// <summary>Subscribes on the frame loop and pumps until the sequence ends: its values, or its error thrown here.</summary>
+		public static List<T> AwaitAll<T>(IObservable<T> source)
+		{
+			var values = new List<T>();
+			Exception error = null;
+			var done = false;
+			Run(() => source.Subscribe(values.Add, e => { error = e; done = true; }, () => done = true));
+			PumpUntil(() => done);
+			if (error != null)
+				throw error;
+			return values;
+		}
+
+		public static T Await<T>(IObservable<T> source) => AwaitAll(source).Last();
 
 		public static void PumpUntil(Func<bool> condition, int timeoutMs = 10000)
 		{
