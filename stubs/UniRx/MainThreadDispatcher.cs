@@ -18,18 +18,9 @@ namespace UniRx
 		private static readonly FrameLoopScheduler FrameScheduler = new FrameLoopScheduler();
 		private static readonly System.Reactive.Subjects.Subject<long> Updates = new System.Reactive.Subjects.Subject<long>();
 		private static readonly System.Reactive.Subjects.Subject<bool> Pauses = new System.Reactive.Subjects.Subject<bool>();
+		// The number of frames completed; during a Pump, the number of that frame.
 		private static long frameCount;
-		private static volatile bool isPumping;
-
-		/// <summary>
-		/// The number of frames completed; during a Pump, the number of that frame.
-		/// </summary>
-		public static long FrameCount => System.Threading.Interlocked.Read(ref frameCount);
-
-		/// <summary>
-		/// Rx scheduler whose work runs inside Pump once its due time has come.
-		/// </summary>
-		public static IScheduler Scheduler => FrameScheduler;
+		private static bool isPumping;
 
 		/// <summary>
 		/// Thread-safe; the action runs in the next Pump.
@@ -45,11 +36,11 @@ namespace UniRx
 				for (var count = Posted.Count; count > 0 && Posted.TryDequeue(out var action); count--)
 					action();
 				FrameScheduler.RunDue(scheduledBefore);
-				Updates.OnNext(FrameCount);
+				Updates.OnNext(frameCount);
 			}
 			finally
 			{
-				System.Threading.Interlocked.Increment(ref frameCount);
+				frameCount++;
 				isPumping = false;
 			}
 		}
@@ -60,6 +51,11 @@ namespace UniRx
 		/// </summary>
 		public static void OnApplicationPause(bool paused) => Post(() => Pauses.OnNext(paused));
 
+		/// <summary>
+		/// Rx scheduler whose work runs inside Pump once its due time has come.
+		/// </summary>
+		internal static IScheduler Scheduler => FrameScheduler;
+
 		internal static IObservable<long> UpdateStream => Updates;
 
 		internal static IObservable<bool> PauseStream => Pauses;
@@ -68,7 +64,7 @@ namespace UniRx
 		/// The frame number, frames from now: frame 1 is the next Pump (the one after the current
 		/// one when called during a Pump).
 		/// </summary>
-		internal static long FrameAfter(int frames) => FrameCount + frames - (isPumping ? 0 : 1);
+		internal static long FrameAfter(int frames) => frameCount + frames - (isPumping ? 0 : 1);
 
 		/// <summary>
 		/// Keeps scheduled work in order of due time and hands it out to Pump.

@@ -7,8 +7,6 @@ namespace UnityEngine
 {
 	public static class Application
 	{
-		public delegate void LogCallback(string condition, string stackTrace, LogType type);
-
 		static string dataPathValue;
 		static string persistentDataPathValue;
 
@@ -41,7 +39,8 @@ namespace UnityEngine
 			LastOpenedURL = url;
 		}
 
-		public static event LogCallback logMessageReceived;
+		/// <summary>Raised by Debug with (condition, stackTrace, type).</summary>
+		public static event Action<string, string, LogType> logMessageReceived;
 
 		internal static void CallLogCallback(string condition, string stackTrace, LogType type)
 		{

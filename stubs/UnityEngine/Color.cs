@@ -1,6 +1,4 @@
 // Stand-in for the Unity engine's UnityEngine.Color (the engine is not available here).
-using System.Globalization;
-
 namespace UnityEngine
 {
 	public struct Color
@@ -8,23 +6,12 @@ namespace UnityEngine
 		public float r;
 		public float g;
 		public float b;
-		public float a;
 
-		public Color(float r, float g, float b) : this(r, g, b, 1f)
-		{
-		}
-
-		public Color(float r, float g, float b, float a)
+		public Color(float r, float g, float b)
 		{
 			this.r = r;
 			this.g = g;
 			this.b = b;
-			this.a = a;
-		}
-
-		public override string ToString()
-		{
-			return string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 		}
 	}
 }

@@ -4,10 +4,5 @@ namespace UnityEngine
 	public class Object
 	{
 		public string name { get; set; }
-
-		public override string ToString()
-		{
-			return $"{name} ({GetType().FullName})";
-		}
 	}
 }

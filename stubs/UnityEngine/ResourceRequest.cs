@@ -8,7 +8,6 @@ namespace UnityEngine
 		{
 			this.asset = asset;
 			isDone = true;
-			progress = 1f;
 		}
 
 		/// <summary>The loaded asset, null when nothing was found.</summary>

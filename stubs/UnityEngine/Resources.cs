@@ -9,20 +9,10 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
+		/// <summary>The first file at the path that loads (files tried in name order).</summary>
 		public static Object Load(string path)
 		{
-			return Load<Object>(path);
-		}
-
-		/// <summary>The first file at the path that loads as a T (files tried in name order).</summary>
-		public static T Load<T>(string path) where T : Object
-		{
-			foreach (var file in Files(path))
-			{
-				if (LoadFile(file) is T asset)
-					return asset;
-			}
-			return null;
+			return Files(path).Select(LoadFile).FirstOrDefault(asset => asset != null);
 		}
 
 		public static ResourceRequest LoadAsync(string path)

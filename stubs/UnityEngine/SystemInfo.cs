@@ -8,10 +8,7 @@ namespace UnityEngine
 {
 	public enum DeviceType
 	{
-		Unknown,
-		Handheld,
-		Console,
-		Desktop
+		Handheld
 	}
 
 	public static class SystemInfo

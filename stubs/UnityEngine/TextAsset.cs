@@ -15,11 +15,13 @@ namespace UnityEngine
 		/// <summary>The bytes as text (UTF-8 unless a byte order mark says otherwise).</summary>
 		public string text
 		{
-			get
-			{
-				using (var reader = new StreamReader(new MemoryStream(bytes), true))
-					return reader.ReadToEnd();
-			}
+			get { return Decode(bytes); }
+		}
+
+		internal static string Decode(byte[] bytes)
+		{
+			using (var reader = new StreamReader(new MemoryStream(bytes), true))
+				return reader.ReadToEnd();
 		}
 	}
 }

@@ -1,28 +1,29 @@
 // Stand-in for the Unity engine's UnityEngine.Networking download handlers (the engine is not available here).
 // UnityWebRequest calls ReceiveContentLength, ReceiveData (once per received chunk) and CompleteContent
 // on the frame loop (UniRx.MainThreadDispatcher).
-using System;
 using System.IO;
 
 namespace UnityEngine.Networking
 {
-	public class DownloadHandler : IDisposable
+	public class DownloadHandler
 	{
 		internal DownloadHandler()
 		{
 		}
-
-		/// <summary>True once all content was received.</summary>
-		public bool isDone { get; private set; }
 
 		public byte[] data
 		{
 			get { return GetData(); }
 		}
 
+		/// <summary>The data as text (UTF-8 unless a byte order mark says otherwise).</summary>
 		public string text
 		{
-			get { return GetText(); }
+			get
+			{
+				var bytes = GetData();
+				return bytes == null ? null : TextAsset.Decode(bytes);
+			}
 		}
 
 		protected virtual byte[] GetData()
@@ -30,50 +31,20 @@ namespace UnityEngine.Networking
 			return null;
 		}
 
-		/// <summary>The data as text (UTF-8 unless a byte order mark says otherwise).</summary>
-		protected virtual string GetText()
-		{
-			var bytes = GetData();
-			if (bytes == null)
-				return null;
-			using (var reader = new StreamReader(new MemoryStream(bytes), true))
-				return reader.ReadToEnd();
-		}
-
 		/// <summary>Takes one received chunk; returning false aborts the request.</summary>
-		protected virtual bool ReceiveData(byte[] data, int dataLength)
+		protected internal virtual bool ReceiveData(byte[] data, int dataLength)
 		{
 			return true;
 		}
 
 		/// <summary>Called once the whole body was received (not after an error or abort).</summary>
-		protected virtual void CompleteContent()
+		protected internal virtual void CompleteContent()
 		{
 		}
 
 		/// <summary>Called with the Content-Length before the first chunk, when the server sends one.</summary>
-		protected virtual void ReceiveContentLength(int contentLength)
+		protected internal virtual void ReceiveContentLength(int contentLength)
 		{
-		}
-
-		public virtual void Dispose()
-		{
-		}
-
-		internal bool OnData(byte[] data, int dataLength)
-		{
-			return ReceiveData(data, dataLength);
-		}
-
-		internal void OnContentLength(int contentLength)
-		{
-			ReceiveContentLength(contentLength);
-		}
-
-		internal void OnComplete()
-		{
-			isDone = true;
-			CompleteContent();
 		}
 	}
 
@@ -82,7 +53,7 @@ namespace UnityEngine.Networking
 	{
 		readonly MemoryStream buffer = new MemoryStream();
 
-		protected override bool ReceiveData(byte[] data, int dataLength)
+		protected internal override bool ReceiveData(byte[] data, int dataLength)
 		{
 			buffer.Write(data, 0, dataLength);
 			return true;
@@ -97,8 +68,5 @@ namespace UnityEngine.Networking
 	/// <summary>Base for handlers that take the body chunk by chunk (override ReceiveData etc.).</summary>
 	public class DownloadHandlerScript : DownloadHandler
 	{
-		public DownloadHandlerScript()
-		{
-		}
 	}
 }

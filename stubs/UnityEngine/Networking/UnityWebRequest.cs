@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
-using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using UniRx;
@@ -22,13 +21,9 @@ namespace UnityEngine.Networking
 		readonly Dictionary<string, string> requestHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		Dictionary<string, string> responseHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		readonly CancellationTokenSource cancel = new CancellationTokenSource();
+		readonly string method;
+		readonly UploadHandler uploadHandler;
 		AsyncOperation operation;
-		long contentLength = -1;
-		long received;
-
-		public UnityWebRequest(string url, string method) : this(url, method, null, null)
-		{
-		}
 
 		public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
 		{
@@ -38,10 +33,8 @@ namespace UnityEngine.Networking
 			this.uploadHandler = uploadHandler;
 		}
 
-		public string url { get; set; }
-		public string method { get; set; }
+		public string url { get; }
 		public DownloadHandler downloadHandler { get; set; }
-		public UploadHandler uploadHandler { get; set; }
 
 		public bool isDone { get; private set; }
 		public bool isError { get; private set; }
@@ -57,14 +50,7 @@ namespace UnityEngine.Networking
 
 		public static UnityWebRequest Head(string uri)
 		{
-			return new UnityWebRequest(uri, "HEAD");
-		}
-
-		/// <summary>Sends postData as given (UTF-8) with Content-Type application/x-www-form-urlencoded.</summary>
-		public static UnityWebRequest Post(string uri, string postData)
-		{
-			var upload = new UploadHandlerRaw(Encoding.UTF8.GetBytes(postData ?? "")) { contentType = "application/x-www-form-urlencoded" };
-			return new UnityWebRequest(uri, "POST", new DownloadHandlerBuffer(), upload);
+			return new UnityWebRequest(uri, "HEAD", null, null);
 		}
 
 		public void SetRequestHeader(string name, string value)
@@ -101,16 +87,11 @@ namespace UnityEngine.Networking
 			return operation;
 		}
 
-		/// <summary>Stops the request: done, with isError and error "Request aborted".</summary>
-		public void Abort()
-		{
-			Fail("Request aborted");
-		}
-
+		/// <summary>Stops a request still running: done, with isError and error "Request aborted".</summary>
 		public void Dispose()
 		{
-			if (operation != null && !isDone)
-				Abort();
+			if (operation != null)
+				Fail("Request aborted");
 		}
 
 		HttpRequestMessage BuildRequest()
@@ -205,19 +186,15 @@ namespace UnityEngine.Networking
 				return;
 			responseCode = code;
 			responseHeaders = headers;
-			contentLength = length;
 			if (handler != null && length >= 0)
-				handler.OnContentLength((int)Math.Min(length, int.MaxValue));
+				handler.ReceiveContentLength((int)Math.Min(length, int.MaxValue));
 		}
 
 		void OnData(byte[] chunk, DownloadHandler handler)
 		{
 			if (isDone)
 				return;
-			received += chunk.Length;
-			if (contentLength > 0)
-				operation.progress = Math.Min(1f, received / (float)contentLength);
-			if (!handler.OnData(chunk, chunk.Length))
+			if (!handler.ReceiveData(chunk, chunk.Length))
 				Fail("Request aborted");
 		}
 
@@ -225,9 +202,8 @@ namespace UnityEngine.Networking
 		{
 			if (isDone)
 				return;
-			handler?.OnComplete();
+			handler?.CompleteContent();
 			isDone = true;
-			operation.progress = 1f;
 			operation.isDone = true;
 		}
 
@@ -239,11 +215,7 @@ namespace UnityEngine.Networking
 			isError = true;
 			error = message;
 			isDone = true;
-			if (operation != null)
-			{
-				operation.progress = 1f;
-				operation.isDone = true;
-			}
+			operation.isDone = true;
 		}
 	}
 }

@@ -9,7 +9,7 @@ namespace UnityEngine.Networking
 		}
 
 		/// <summary>The request body.</summary>
-		public byte[] data { get; }
+		internal byte[] data { get; }
 
 		/// <summary>Sent as Content-Type unless the request sets that header itself.</summary>
 		public string contentType { get; set; }
