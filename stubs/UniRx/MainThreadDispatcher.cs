@@ -102,19 +102,27 @@ namespace UniRx
 
 			/// <summary>
 			/// Runs the items that are due and were scheduled before the frame began, earliest first.
+			/// Each is taken out just before it runs, so if one throws the rest stay for the next frame.
 			/// </summary>
 			public void RunDue(long scheduledBefore)
 			{
 				var now = Now;
-				List<Item> due;
+				for (var item = TakeFirstDue(scheduledBefore, now); item != null; item = TakeFirstDue(scheduledBefore, now))
+					item.Run();
+			}
+
+			// Items are kept in the order they were scheduled, so the first of equal due times wins.
+			private Item TakeFirstDue(long scheduledBefore, DateTimeOffset now)
+			{
 				lock (items)
 				{
-					Predicate<Item> isDue = i => i.Sequence < scheduledBefore && i.DueTime <= now;
-					due = items.FindAll(isDue);
-					items.RemoveAll(isDue);
+					Item first = null;
+					foreach (var item in items)
+						if (item.Sequence < scheduledBefore && item.DueTime <= now && (first == null || item.DueTime < first.DueTime))
+							first = item;
+					items.Remove(first);
+					return first;
 				}
-				due.Sort((a, b) => a.DueTime != b.DueTime ? a.DueTime.CompareTo(b.DueTime) : a.Sequence.CompareTo(b.Sequence));
-				foreach (var item in due) item.Run();
 			}
 
 			private void Remove(Item item)
