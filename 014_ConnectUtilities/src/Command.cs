@@ -18,7 +18,7 @@ namespace Connect.Utilities
 		/// <summary>A command that can execute only if canExecute is true.</summary>
 		public static ReactiveCommand Create(bool canExecute, Action action)
 		{
-			var command = new ReactiveCommand(Observable.Return(canExecute), canExecute);
+			var command = new ReactiveCommand(null, canExecute);
 			command.Subscribe(_ => action());
 			return command;
 		}
@@ -57,7 +57,7 @@ namespace Connect.Utilities
 		/// <summary>A command that can never execute.</summary>
 		public static ReactiveCommand CreateDisabled()
 		{
-			return new ReactiveCommand(Observable.Return(false), false);
+			return new ReactiveCommand(null, false);
 		}
 	}
 }

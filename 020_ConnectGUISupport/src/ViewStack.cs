@@ -57,7 +57,7 @@ namespace Connect.GUISupport
 		/// </summary>
 		public ReactiveCommand CreateLoadCommand(Func<ViewModel> builder, IObservable<bool> canExecute = null)
 		{
-			var command = canExecute == null ? new ReactiveCommand() : new ReactiveCommand(canExecute);
+			var command = new ReactiveCommand(canExecute);
 			command.Subscribe(_ => Load(builder()));
 			return command;
 		}
