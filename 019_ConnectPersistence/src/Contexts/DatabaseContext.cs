@@ -20,10 +20,9 @@ namespace Connect.Persistence.Contexts
 			optionsBuilder.UseSqlite("Data Source=" + Storage.PersistentFilePath("Database/connect.db"));
 		}
 
-		protected override void OnModelCreating(ModelBuilder modelBuilder)
+		protected override void ConfigureConventions(ModelConfigurationBuilder configurationBuilder)
 		{
-			modelBuilder.Entity<File>().Property(e => e.URL).HasConversion(new URLConverter());
-			modelBuilder.Entity<FileToUpload>().Property(e => e.URL).HasConversion(new URLConverter());
+			configurationBuilder.Properties<URL>().HaveConversion<URLConverter>();
 		}
 	}
 }

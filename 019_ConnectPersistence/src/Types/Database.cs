@@ -25,11 +25,19 @@ namespace Connect.Persistence.Types
 		}
 
 		/// <summary>
-		/// Runs the change and saves it.
+		/// Runs the change and saves it. Nobody waits for a write, so a failed one is logged.
 		/// </summary>
-		public static void Alter(Action<DatabaseContext> alter)
+		public static void Alter(Action<DatabaseContext> change)
 		{
-			Write(db => alter(db));
+			BackgroundWorkerThread.Enqueue(() =>
+			{
+				using (var db = Open())
+				{
+					change(db);
+					db.SaveChanges();
+				}
+				return Unit.Default;
+			}).Subscribe(_ => { }, Log.Error);
 		}
 
 		/// <summary>
@@ -37,7 +45,7 @@ namespace Connect.Persistence.Types
 		/// </summary>
 		public static void Save<T>(T entity) where T : class
 		{
-			Write(db =>
+			Alter(db =>
 			{
 				var key = db.Model.FindEntityType(typeof(T)).FindPrimaryKey().Properties[0].PropertyInfo.GetValue(entity);
 				var stored = db.Find<T>(key);
@@ -53,28 +61,12 @@ namespace Connect.Persistence.Types
 		/// </summary>
 		public static void Remove<T>(Guid id) where T : class
 		{
-			Write(db =>
+			Alter(db =>
 			{
 				var stored = db.Find<T>(id);
 				if (stored != null)
 					db.Remove(stored);
 			});
-		}
-
-		/// <summary>
-		/// Nobody waits for a write, so a failed one is logged.
-		/// </summary>
-		static void Write(Action<DatabaseContext> change)
-		{
-			BackgroundWorkerThread.Enqueue(() =>
-			{
-				using (var db = Open())
-				{
-					change(db);
-					db.SaveChanges();
-				}
-				return Unit.Default;
-			}).Subscribe(_ => { }, Log.Error);
 		}
 
 		/// <summary>
