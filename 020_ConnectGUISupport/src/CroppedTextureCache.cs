@@ -1,5 +1,5 @@
 using System;
-using System.Collections.Generic;
+using Connect.Utilities.Collections;
 using UniRx;
 using UnityEngine;
 
@@ -11,29 +11,17 @@ namespace Connect.GUISupport
 	/// </summary>
 	public class CroppedTextureCache
 	{
-		private readonly URL _url;
-		private ReplaySubject<Texture2D> _original;
-		private readonly Dictionary<int, ReplaySubject<Texture2D>> _cropped = new Dictionary<int, ReplaySubject<Texture2D>>();
+		private readonly IObservable<Texture2D> _original;
+		private readonly ReactiveCache<int, Texture2D> _cropped = new ReactiveCache<int, Texture2D>(TimeSpan.Zero);
 
 		public CroppedTextureCache(URL url)
 		{
-			_url = url;
+			_original = new ReactiveCache<URL, Texture2D>(TimeSpan.Zero).Lookup(url, () => TextureUtils.LoadFromURL(url));
 		}
 
 		public IObservable<Texture2D> LoadCroppedAndScaled(int resolution)
 		{
-			ReplaySubject<Texture2D> cropped;
-			if (_cropped.TryGetValue(resolution, out cropped)) return cropped;
-
-			if (_original == null)
-			{
-				_original = new ReplaySubject<Texture2D>();
-				TextureUtils.LoadFromURL(_url).Subscribe(_original);
-			}
-			cropped = new ReplaySubject<Texture2D>();
-			_cropped[resolution] = cropped;
-			_original.Select(texture => TextureUtils.CropAndScale(texture, resolution)).Subscribe(cropped);
-			return cropped;
+			return _cropped.Lookup(resolution, () => _original.Select(texture => TextureUtils.CropAndScale(texture, resolution)));
 		}
 	}
 }

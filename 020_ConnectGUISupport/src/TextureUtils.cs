@@ -69,7 +69,7 @@ namespace Connect.GUISupport
 		/// The texture made to fit into maxSize x maxSize, keeping its aspect ratio; a texture that
 		/// already fits is returned as it is.
 		/// </summary>
-		public static Texture2D Scale(Texture2D texture, int maxSize)
+		private static Texture2D Scale(Texture2D texture, int maxSize)
 		{
 			if (texture.width <= maxSize && texture.height <= maxSize) return texture;
 			var factor = (float)maxSize / Math.Max(texture.width, texture.height);

@@ -5,10 +5,10 @@ namespace Connect.Utilities.Assertions
 	public static class Assert
 	{
 		/// <summary>Throws when condition is false.</summary>
-		public static void That(bool condition, string message = "Assertion failed")
+		public static void That(bool condition)
 		{
 			if (!condition)
-				throw new InvalidOperationException(message);
+				throw new InvalidOperationException("Assertion failed");
 		}
 	}
 }
