@@ -106,8 +106,7 @@ namespace Connect.Tests
 			var fromDataFile = items[TestAccountPhone];
 			try {
 				ServerComesBack();
-				ClockViewStack clock = null;
-				TestLoop.Run(() => clock = Injector.Resolve<ClockViewStack>());
+				var clock = TestLoop.Run(Injector.Resolve<ClockViewStack>);
 				TestLoop.PumpUntil(() => clock.CurrentViewModel.Value is Watch);
 				var watch = (Watch)clock.CurrentViewModel.Value;
 				Assert.Equal(Watch.SkinType.Steel, watch.Skin);

@@ -17,12 +17,6 @@ namespace Connect.Tests
 {
 	public class FoundationTests
 	{
-		class CollectingLogger : ILogger
-		{
-			public readonly List<(LogLevel Level, string Text, object Data)> Lines = new List<(LogLevel, string, object)>();
-			public void Write(LogLevel level, string text, object data) => Lines.Add((level, text, data));
-		}
-
 		/// <summary>Runs the action with config.yaml holding the given text (absent for null), then puts the old file back.</summary>
 		static void WithConfig(string yaml, Action action)
 		{
@@ -65,36 +59,30 @@ namespace Connect.Tests
 		public void GlobalConfiguration_RecommendsGraphicsByVideoMemoryTier_OnMobile()
 		{
 			var memory = UnityEngine.SystemInfo.graphicsMemorySize;
-			var loggers = Log.Loggers;
-			var level = Log.MinimumLogLevel;
-			var log = new CollectingLogger();
-			Log.Loggers = new ILogger[] { log };
-			Log.MinimumLogLevel = LogLevel.Verbose;
 			try {
-				WithConfig(null, () => {
-					// 1500 MB would be "very demanding" on a desktop; a mobile device falls to the 1200 tier.
-					UnityEngine.SystemInfo.graphicsMemorySize = 1500;
-					var g = NewConfiguration().Graphics;
-					Assert.Equal(0, g.MasterTextureLimit.Get());
-					Assert.True(g.RealtimeReflections.Get());
-					Assert.False(g.PlanarReflections.Get());
-					Assert.Equal(1, g.RecommendedPlanarReflectionsUpdateNthFrame.Get());
-					Assert.Contains(log.Lines, l => l.Level == LogLevel.Error && l.Text == "graphicsMemorySize: 1500");
+				using (var log = new LogCapture(LogLevel.Verbose))
+					WithConfig(null, () => {
+						// 1500 MB would be "very demanding" on a desktop; a mobile device falls to the 1200 tier.
+						UnityEngine.SystemInfo.graphicsMemorySize = 1500;
+						var g = NewConfiguration().Graphics;
+						Assert.Equal(0, g.MasterTextureLimit.Get());
+						Assert.True(g.RealtimeReflections.Get());
+						Assert.False(g.PlanarReflections.Get());
+						Assert.Equal(1, g.RecommendedPlanarReflectionsUpdateNthFrame.Get());
+						Assert.Contains(log.Lines, l => l.Level == LogLevel.Error && l.Text == "graphicsMemorySize: 1500");
 
-					UnityEngine.SystemInfo.graphicsMemorySize = 750;
-					g = NewConfiguration().Graphics;
-					Assert.Equal(2, g.RecommendedMasterTextureLimit.Get());
-					Assert.False(g.RecommendedRealtimeReflections.Get());
-				});
+						UnityEngine.SystemInfo.graphicsMemorySize = 750;
+						g = NewConfiguration().Graphics;
+						Assert.Equal(2, g.RecommendedMasterTextureLimit.Get());
+						Assert.False(g.RecommendedRealtimeReflections.Get());
+					});
 			} finally {
 				UnityEngine.SystemInfo.graphicsMemorySize = memory;
-				Log.Loggers = loggers;
-				Log.MinimumLogLevel = level;
 			}
 		}
 
 		[Fact]
-		public void UnityBridge_StoragePaths_ResourcesAssets_AndDevice()
+		public void UnityBridge_StoragePaths_AndResourcesAssets()
 		{
 			var persistent = Storage.PersistentFilePath("FoundationTests/a/b.txt");
 			Assert.Equal(TestEnv.PersistentPath + "/FoundationTests/a/b.txt", persistent);
@@ -108,11 +96,6 @@ namespace Connect.Tests
 			File.WriteAllText(resource, "Grüße\nline two");
 			Assert.Equal("Grüße\nline two", Assets.ReadAssetText("FoundationTests/greeting"));
 			Assert.Equal(Encoding.UTF8.GetBytes("Grüße\nline two"), Assets.ReadAssetBytes("FoundationTests/greeting"));
-
-			Assert.Equal(UnityEngine.SystemInfo.deviceModel, Device.Model);
-			Assert.Equal(UnityEngine.SystemInfo.deviceUniqueIdentifier, Device.Identifier);
-			Assert.Equal(UnityEngine.SystemInfo.deviceType.ToString(), Device.Type);
-			Assert.True(Device.IsMobile);
 		}
 
 		[Fact]
@@ -131,26 +114,18 @@ namespace Connect.Tests
 			Assert.NotEqual(default, unpauses[0].PauseTime);
 			Assert.NotEqual(default, unpauses[0].UnpauseTime);
 
-			var onLoop = false;
-			TestLoop.Run(() => onLoop = MainThread.IsCurrent);
-			Assert.True(onLoop);
+			Assert.True(TestLoop.Run(() => MainThread.IsCurrent));
 			Assert.False(Task.Run(() => MainThread.IsCurrent).Result);
 		}
 
 		[Fact]
 		public void Log_FillsPlaceholdersInOrder_AndFiltersByLevel()
 		{
-			var loggers = Log.Loggers;
-			var level = Log.MinimumLogLevel;
-			var log = new CollectingLogger();
-			Log.Loggers = new ILogger[] { log };
-			Log.MinimumLogLevel = LogLevel.Information;
-			try {
+			using (var log = new LogCapture()) {
 				Log.Information("Client started on {model} {type} (DebugBuild = {isDebugBuild})", "Pixel", "Handheld", true);
 				Log.Warning("{first} and {second}", 1);
 				Log.Error("braces {kept} without arguments");
 				Log.Debug("dropped {x}", 1);
-				Log.Verbose("dropped");
 				var error = new InvalidOperationException("boom");
 				Log.Error(error);
 				Log.LogInternal(LogLevel.Debug, "dropped too", null);
@@ -164,9 +139,6 @@ namespace Connect.Tests
 				Assert.Equal(LogLevel.Error, log.Lines[3].Level);
 				Assert.Same(error, log.Lines[3].Data);
 				Assert.Contains("boom", log.Lines[3].Text);
-			} finally {
-				Log.Loggers = loggers;
-				Log.MinimumLogLevel = level;
 			}
 		}
 

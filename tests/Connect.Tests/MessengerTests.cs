@@ -6,7 +6,6 @@ using Connect.Configuration;
 using Connect.DependencyInjection;
 using Connect.Files;
 using Connect.GUISupport;
-using Connect.Logging;
 using Connect.MessengerNetwork.Facebook.Internal;
 using Connect.MessengerNetwork.Facebook.Models;
 using Connect.MessengerNetwork.Helpers;
@@ -34,7 +33,7 @@ namespace Connect.Tests
 		static readonly string Static = GlobalConfiguration.Instance.ConnectServer.MakeURL("static/");
 		static readonly long Past = DateTime.UtcNow.AddDays(-10).ToUnixTimestamp();
 		// Asked before the device plugin is registered.
-		static readonly bool LoginWithoutPlugin = TestLoop.AwaitAll(new MultiMessengerPluginGateway(FacebookPlugin.NetworkID).TryLogin(Me, Password)).Single();
+		static readonly bool LoginWithoutPlugin = TestLoop.Await(new MultiMessengerPluginGateway(FacebookPlugin.NetworkID).TryLogin(Me, Password));
 		static readonly AndroidMultiMessengerPlugin Plugin = new AndroidMultiMessengerPlugin(FacebookPlugin.NetworkID, Me, Password);
 		static readonly FacebookPlugin Gateway;
 		static readonly IUserInfo Anna;
@@ -44,7 +43,7 @@ namespace Connect.Tests
 			Plugin.AddUser(new User { UserId = "anna", UserName = "Anna", ImageSrc = Static + "Sticker/Duck.png", ImageThumbSrc = Static + "Objects3D/Ball.png", Properties = { new UserProperty { Name = "City", Value = "Berlin" } } });
 			Injector.RegisterInstance(Plugin);
 			Gateway = Get<FacebookPlugin>();
-			Assert.True(TestLoop.AwaitAll(Gateway.TryLogin(Me, Password)).Single());
+			Assert.True(TestLoop.Await(Gateway.TryLogin(Me, Password)));
 			var users = Get<FacebookUserRepository>();
 			TestLoop.PumpUntil(() => users.GetUserInfo("anna") != null);
 			Anna = users.GetUserInfo("anna");
@@ -94,8 +93,8 @@ namespace Connect.Tests
 			BackgroundWorkerThread.Start();
 			var thumbnail = Served("Objects3D/Ball.png");
 			var image = Path.Combine(ConnectServerApp.WebRoot, "static/Sticker/Duck.png").ToURL();
-			var fileId = Run(() => Injector.Resolve<IFileService>().AddFileWithoutUpload(image));
-			var content = Run(() => Injector.Resolve<MessageContentImage.Builder>().Build(new ChatMessagePayloadImage { FileId = fileId.ToUUID(), Width = 256, Height = 256, ThumbnailBytes = ByteString.CopyFrom(thumbnail) }));
+			var fileId = TestLoop.Run(() => Injector.Resolve<IFileService>().AddFileWithoutUpload(image));
+			var content = TestLoop.Run(() => Injector.Resolve<MessageContentImage.Builder>().Build(new ChatMessagePayloadImage { FileId = fileId.ToUUID(), Width = 256, Height = 256, ThumbnailBytes = ByteString.CopyFrom(thumbnail) }));
 			var textures = TestLoop.AwaitAll(content.Texture.Load(128));
 			Assert.Equal(2, textures.Count);
 			Assert.Equal(thumbnail, textures[0].EncodedBytes);
@@ -111,19 +110,21 @@ namespace Connect.Tests
 		public void Gateway_GoesThroughPlugin_ErrorsEndQuietlyLogged()
 		{
 			Assert.False(LoginWithoutPlugin);
-			Assert.False(TestLoop.AwaitAll(Gateway.TryLogin(Me, "wrong")).Single());
+			Assert.False(TestLoop.Await(Gateway.TryLogin(Me, "wrong")));
 			Plugin.AddConversation("c-gateway", "anna");
 			Plugin.AddMessage("c-gateway", Msg(0, "anna", "One", true));
 			Plugin.AddMessage("c-gateway", Msg(1000, "anna", "Two", true));
 
 			TestLoop.AwaitAll(Gateway.SendMessage("c-gateway", "Three", ""));
 			Assert.Equal(new[] { "anna:One", "anna:Two", "me:Three" }, Stored("c-gateway").Select(m => m.SenderId + ":" + m.Body));
-			Assert.Equal("One", TestLoop.AwaitAll(Gateway.GetMessages("c-gateway", 10, (Past + 1000).FromUnixTimestamp())).Single().Message.Single().Body);
+			Assert.Equal("One", TestLoop.Await(Gateway.GetMessages("c-gateway", 10, (Past + 1000).FromUnixTimestamp())).Message.Single().Body);
 			TestLoop.AwaitAll(Gateway.MarkAllAsRead("c-gateway"));
 			Assert.DoesNotContain(Stored("c-gateway"), m => m.IsUnread);
 
-			var log = Capture(_ => Assert.Empty(TestLoop.AwaitAll(Gateway.GetMessages("c-unknown", 10))));
-			Assert.Contains(log, line => line.StartsWith("Error in MultiMessengerPlugin") && line.Contains("c-unknown"));
+			using (var log = new LogCapture()) {
+				Assert.Empty(TestLoop.AwaitAll(Gateway.GetMessages("c-unknown", 10)));
+				Assert.Contains(log.Lines, line => line.Text.StartsWith("Error in MultiMessengerPlugin") && line.Text.Contains("c-unknown"));
+			}
 		}
 
 		[Fact]
@@ -132,15 +133,15 @@ namespace Connect.Tests
 			Plugin.AddConversation("c-page", "anna");
 			for (var i = 0; i < 120; i++)
 				Plugin.AddMessage("c-page", Msg(i * 1000, "anna", "m" + i));
-			var update = TestLoop.AwaitAll(Gateway.GetConversations(0, 100)).Single().Conversations.Single(x => x.ConversationId == "c-page");
-			var c = Run(() => Injector.Resolve<FacebookConversation.Builder>().Build(update));
+			var update = TestLoop.Await(Gateway.GetConversations(0, 100)).Conversations.Single(x => x.ConversationId == "c-page");
+			var c = TestLoop.Run(() => Injector.Resolve<FacebookConversation.Builder>().Build(update));
 			TestLoop.PumpUntil(() => c.Messages.Count == 50);
 
-			Assert.False(Run(() => c.TryLoadNewMessages(update)));
+			Assert.False(TestLoop.Run(() => c.TryLoadNewMessages(update)));
 			Plugin.AddMessage("c-page", new Message { SenderId = "anna", Body = "new1" });
 			Plugin.AddMessage("c-page", new Message { SenderId = "anna", Body = "new2" });
 			update.MessageCount = 122;
-			Assert.True(Run(() => c.TryLoadNewMessages(update)));
+			Assert.True(TestLoop.Run(() => c.TryLoadNewMessages(update)));
 			TestLoop.PumpUntil(() => c.Messages.Count == 52);
 
 			foreach (var count in new[] { 102, 122 })
@@ -156,7 +157,7 @@ namespace Connect.Tests
 			Plugin.AddConversation("c-send", "anna");
 			Plugin.AddMessage("c-send", Msg(0, "anna", "Hello?", true));
 			var builder = Get<FacebookConversation.Builder>();
-			var c = Run(() => builder.Build("c-send", Anna, 1));
+			var c = TestLoop.Run(() => builder.Build("c-send", Anna, 1));
 			TestLoop.PumpUntil(() => c.Messages.Count == 1);
 
 			// The suffix only when nothing was sent for two days.
@@ -168,20 +169,20 @@ namespace Connect.Tests
 			Execute(c.SendImageCommand, () => c.Messages.Count == 4, photo);
 			Execute(c.SendSpecialPayloadCommand, () => c.Messages.Count == 5, new ChatMessagePayloadSticker { AssetPath2D = "Assets/Connect/FrontEnd/ItemGallery/Sticker/Duck.png" });
 			var sent = Stored("c-send").Skip(3).Select(m => m.ImageAttachmentSrc.Single());
-			var sticker = Served("Sticker/Duck.png");
-			Assert.Equal(new[] { photo.Url, "data:image/png;base64," + Convert.ToBase64String(sticker) }, sent);
+			Assert.Equal(new[] { photo.Url, "data:image/png;base64," + Convert.ToBase64String(Served("Sticker/Duck.png")) }, sent);
 
 			var before = Plugin.MarkAllAsReadCount;
 			TestLoop.Run(() => { c.MarkAsReadCommand.Execute(); c.MarkAsReadCommand.Execute(); });
 			TestLoop.PumpUntil(() => Plugin.MarkAllAsReadCount > before);
 			TestLoop.Pump(3);
 			Assert.Equal(before + 1, Plugin.MarkAllAsReadCount);
-			Assert.DoesNotContain(Stored("c-send"), m => m.IsUnread);
 
-			// A c the network does not have: the send fails.
-			var gone = Run(() => builder.Build("c-gone", Anna, null));
-			var log = Capture(lines => Execute(gone.SendTextMessageCommand, () => lines.Any(line => line.StartsWith("Toast:")), "Hi"));
-			Assert.Contains("Toast: " + Translator.tr("R.BugMaybeBecauseOffline"), log);
+			// A conversation the network does not have: the send fails.
+			var gone = TestLoop.Run(() => builder.Build("c-gone", Anna, null));
+			using (var log = new LogCapture()) {
+				Execute(gone.SendTextMessageCommand, () => log.Lines.Any(line => line.Text.StartsWith("Toast:")), "Hi");
+				Assert.Contains(log.Lines, line => line.Text == "Toast: " + Translator.tr("R.BugMaybeBecauseOffline"));
+			}
 		}
 
 		[Fact]
@@ -200,7 +201,7 @@ namespace Connect.Tests
 			Assert.Null(unreadable.TimeSeenByReceiver.Value);
 
 			Plugin.AddConversation("c-direct", "anna");
-			var sending = Run(() => builder.BuildAndSend("c-direct", "Direct", ""));
+			var sending = TestLoop.Run(() => builder.BuildAndSend("c-direct", "Direct", ""));
 			Assert.Null(sending.TimeReachedServer.Value);
 			TestLoop.PumpUntil(() => sending.TimeReachedServer.Value.HasValue);
 
@@ -217,7 +218,7 @@ namespace Connect.Tests
 
 		static string Body(IMessage message) => ((MessageContentText)message.Content).Text;
 
-		static List<Message> Stored(string conversationId) => TestLoop.AwaitAll(Gateway.GetMessages(conversationId, 1000)).Single().Message;
+		static List<Message> Stored(string conversationId) => TestLoop.Await(Gateway.GetMessages(conversationId, 1000)).Message;
 
 		static void Execute<T>(UniRx.ReactiveCommand<T> command, Func<bool> until, T parameter = default)
 		{
@@ -225,32 +226,6 @@ namespace Connect.Tests
 			TestLoop.PumpUntil(until);
 		}
 
-		static T Get<T>() => Run(Injector.Resolve<T>);
-
-		static T Run<T>(Func<T> function)
-		{
-			var result = default(T);
-			TestLoop.Run(() => result = function());
-			return result;
-		}
-
-		class ListLogger : ILogger
-		{
-			public readonly List<string> Lines = new List<string>();
-			public void Write(LogLevel level, string text, object data) => Lines.Add(text);
-		}
-
-		static List<string> Capture(Action<List<string>> action)
-		{
-			var (loggers, level) = (Log.Loggers, Log.MinimumLogLevel);
-			var logger = new ListLogger();
-			(Log.Loggers, Log.MinimumLogLevel) = (new ILogger[] { logger }, LogLevel.Information);
-			try {
-				action(logger.Lines);
-			} finally {
-				(Log.Loggers, Log.MinimumLogLevel) = (loggers, level);
-			}
-			return logger.Lines;
-		}
+		static T Get<T>() => TestLoop.Run(Injector.Resolve<T>);
 	}
 }

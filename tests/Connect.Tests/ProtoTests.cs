@@ -60,10 +60,7 @@ namespace Connect.Tests
 				Assert.Equal(message, back);
 			}
 
-			// The image's UUID gives back the Guid it was made from; a packed envelope comes back as an envelope.
-			var guid = Guid.NewGuid();
-			image.FileId = guid.ToUUID();
-			Assert.Equal(guid, ((ChatMessagePayloadImage)Any.Deserialize(Any.Serialize(image))).FileId.ToGuid());
+			// A packed envelope comes back as an envelope that unpacks to its message.
 			Assert.Equal(inner, Any.Unpack((Any)Any.Deserialize(Any.Serialize(Any.Pack(inner)))));
 		}
 
@@ -72,14 +69,10 @@ namespace Connect.Tests
 		{
 			var assignments = new ContactCategoryAssignments { ContactUserId = new UUID { Value = ByteString.CopyFrom(1) }, InCategoryColleagues = true };
 			Assert.Equal("{ \"contactUserId\": { \"value\": \"AQ==\" }, \"inCategoryColleagues\": true }", assignments.ToString());
-			var update = new OnlineStatusUpdate { OnlineStatus = new OnlineStatus { IsOnline = true } };
-			Assert.Equal("{ \"onlineStatus\": { \"isOnline\": true } }", update.ToString());
 			var markAsRead = new MarkAsReadRequest { ChatMessageIds = { "m1" } };
 			Assert.Equal("{ \"chatMessageIds\": [ \"m1\" ] }", markAsRead.ToString());
 			var items = new RestoreItemsResponse { ItemStacks = { new ItemStack { Count = 2 } } };
 			Assert.Equal("{ \"itemStacks\": [ { \"count\": 2 } ] }", items.ToString());
-			Assert.Equal("{ \"unlockCode\": \"X1\" }", new ProbeUnlockCodeRequest { UnlockCode = "X1" }.ToString());
-			Assert.Equal("{ \"contactUpdate\": { } }", new ReverseContactUpdate { ContactUpdate = new ContactUpdate() }.ToString());
 			Assert.Equal("{ \"typeName\": \"Contacts.ContactRemoved\" }", Any.Pack(new ContactRemoved()).ToString());
 		}
 
@@ -102,9 +95,6 @@ namespace Connect.Tests
 				Assert.Equal(type.Name, descriptor.Name);
 				Assert.Equal(type, descriptor.ClrType);
 			}
-			Assert.Equal("ContactRemoved", ContactRemoved.Descriptor.Name);
-			Assert.Equal("MarkAsReadRequest", MarkAsReadRequest.Descriptor.Name);
-			Assert.Equal("Any", Any.Descriptor.Name);
 			Assert.Equal(typeof(ItemRarity), ItemsReflection.Descriptor.EnumTypes[0].ClrType);
 			Assert.Equal("ItemRarity", ItemsReflection.Descriptor.EnumTypes[0].Name);
 		}

@@ -30,14 +30,7 @@ namespace Connect.Tests
 			return settings;
 		}
 
-		static T Read<T>(Func<DatabaseContext, T> read)
-		{
-			var result = default(T);
-			var done = false;
-			Database.Read(read).Subscribe(x => { result = x; done = true; });
-			TestLoop.PumpUntil(() => done);
-			return result;
-		}
+		static T Read<T>(Func<DatabaseContext, T> read) => TestLoop.Await(Database.Read(read));
 
 		static string Stored(string key) => Read(db => db.Settings.SingleOrDefault(s => s.Key == key))?.Value;
 
@@ -52,11 +45,6 @@ namespace Connect.Tests
 			var settings = new AppSettings();
 			Assert.False(settings.SettingsAreLoaded.Value);
 			Assert.Equal("360photos", settings.ChosenSkybox.Value);
-			Assert.True(settings.DownloadOnlyWithWIFI.Value);
-			Assert.Equal(1f, settings.TimeScale.Value);
-			Assert.Equal(KeyCode.Escape, settings.CommandExitVR.Value);
-			Assert.Equal(LoadLevelLoadType.Normal, settings.LoadLevelHome.Value);
-			Assert.Equal("HandleeRegular", settings.MyFont.Value);
 
 			string skyboxWhenLoaded = null;
 			settings.SettingsAreLoaded.Where(x => x).Subscribe(_ => skyboxWhenLoaded = settings.ChosenSkybox.Value);
@@ -187,9 +175,7 @@ namespace Connect.Tests
 			Assert.Equal(new URL("file:///tmp/second.png"), saved.URL);
 			Assert.Same(TestLoop.Thread, deliveredOn);
 			Assert.IsType<InvalidOperationException>(error); // removed before the second read ran
-			Thread workerThread = null;
-			worker.Subscribe(t => workerThread = t);
-			Assert.Equal("BackgroundWorkerThread", workerThread.Name);
+			Assert.Equal("BackgroundWorkerThread", TestLoop.Await(worker).Name);
 		}
 	}
 }

@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Threading;
+using Connect.Logging;
 using UniRx;
 using Xunit;
 
@@ -61,6 +62,14 @@ namespace Connect.Tests
 				throw new AggregateException("on the frame loop", error);
 		}
 
+		/// <summary>Runs the function on the frame-loop thread and gives its result.</summary>
+		public static T Run<T>(Func<T> function)
+		{
+			var result = default(T);
+			Run(() => { result = function(); });
+			return result;
+		}
+
 		public static void Pump(int frames = 1)
 		{
 			for (var i = 0; i < frames; i++)
@@ -91,5 +100,23 @@ namespace Connect.Tests
 				Thread.Sleep(5);
 			}
 		}
+	}
+
+	/// <summary>Takes what is logged at the given level and above in place of the loggers, until disposed.</summary>
+	public sealed class LogCapture : ILogger, IDisposable
+	{
+		readonly ILogger[] loggers = Log.Loggers;
+		readonly LogLevel level = Log.MinimumLogLevel;
+		public readonly List<(LogLevel Level, string Text, object Data)> Lines = new List<(LogLevel, string, object)>();
+
+		public LogCapture(LogLevel minimum = LogLevel.Information)
+		{
+			Log.Loggers = new ILogger[] { this };
+			Log.MinimumLogLevel = minimum;
+		}
+
+		public void Write(LogLevel level, string text, object data) => Lines.Add((level, text, data));
+
+		public void Dispose() => (Log.Loggers, Log.MinimumLogLevel) = (loggers, level);
 	}
 }
