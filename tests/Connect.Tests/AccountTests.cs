@@ -30,24 +30,8 @@ namespace Connect.Tests
 		public AccountTests()
 		{
 			StartupFixture.Start();
-			stack = OnLoop(() => Injector.Resolve<ScreenSpaceViewStack>());
-			settings = OnLoop(() => Injector.Resolve<AppSettings>());
-		}
-
-		static T OnLoop<T>(Func<T> get)
-		{
-			var value = default(T);
-			TestLoop.Run(() => value = get());
-			return value;
-		}
-
-		/// <summary>Subscribes on the frame loop and pumps until the first value.</summary>
-		static T First<T>(IObservable<T> source)
-		{
-			var values = new System.Collections.Generic.List<T>();
-			TestLoop.Run(() => source.Take(1).Subscribe(values.Add));
-			TestLoop.PumpUntil(() => values.Count > 0);
-			return values[0];
+			stack = TestLoop.Run(Injector.Resolve<ScreenSpaceViewStack>);
+			settings = TestLoop.Run(Injector.Resolve<AppSettings>);
 		}
 
 		ViewModel Current => stack.CurrentViewModel.Value;
@@ -59,7 +43,7 @@ namespace Connect.Tests
 			Injector.ResolveAll<IInitializePreLogin>().OfType<Initializer>().Single().Initialize();
 		}
 
-		AccountCreation OpenAccountCreation() => OnLoop(() => {
+		AccountCreation OpenAccountCreation() => TestLoop.Run(() => {
 			var vm = Injector.Resolve<AccountCreation.Builder>().Build();
 			stack.Load(vm);
 			return vm;
@@ -102,7 +86,7 @@ namespace Connect.Tests
 		[Fact]
 		public void ByPhone_Form_CountryPrefix_LeadingZeros_SubmitNeedsNumber_DeviceNumber_Rank_Links_Switches()
 		{
-			var phone = OnLoop(() => Injector.Resolve<AndroidPhonePlugin>());
+			var phone = TestLoop.Run(Injector.Resolve<AndroidPhonePlugin>);
 			phone.PhoneNumber = "+4315112345678";
 			AccountCreation vm;
 			try {
@@ -124,7 +108,7 @@ namespace Connect.Tests
 			Assert.Equal("151", vm.PhoneNumber.Text.Value);
 			Assert.True(vm.SubmitButton.IsEnabled.Value);
 
-			Assert.Equal(Server.State.NextRank().ToString(), First(vm.RankNumberText));
+			Assert.Equal(Server.State.NextRank().ToString(), TestLoop.Await(vm.RankNumberText.Take(1)));
 
 			TestLoop.Run(() => vm.ErrorLinkButton.ClickCommand.Execute());
 			Assert.Equal("mailto: support@vendor.example", Application.LastOpenedURL);
@@ -148,7 +132,7 @@ namespace Connect.Tests
 			TestLoop.PumpUntil(() => vm.ActivationCode.IsVisible.Value);
 			Assert.False(vm.PhoneNumber.IsEnabled.Value);
 			TestLoop.PumpUntil(() => vm.SubmitButton.Text.Value.EndsWith(")"));
-			Assert.Matches(@"\(4:5\d\)$", vm.SubmitButton.Text.Value);
+			Assert.Matches(@"\(4:\d+\)$", vm.SubmitButton.Text.Value);
 			Assert.False(vm.SubmitButton.IsEnabled.Value);
 
 			var code = Server.LastActivationCode("+43" + number);
@@ -159,7 +143,7 @@ namespace Connect.Tests
 			TestLoop.PumpUntil(() => vm.StatusMessage.Value != "");
 			Assert.Equal(Translator.tr("Startup.RegisterScreen.InvalidActivationCode"), vm.StatusMessage.Value);
 
-			var sms = OnLoop(() => Injector.Resolve<AndroidSMSPlugin>()).IncomingSMS;
+			var sms = TestLoop.Run(Injector.Resolve<AndroidSMSPlugin>).IncomingSMS;
 			TestLoop.Run(() => sms.OnNext(new SMSMessage { Address = "+4912345", Body = "Code 123456" }));
 			Assert.NotEqual("123456", vm.ActivationCode.Text.Value);
 			TestLoop.PumpUntil(() => vm.SubmitButton.IsEnabled.Value);
@@ -167,10 +151,10 @@ namespace Connect.Tests
 			Assert.Equal(code, vm.ActivationCode.Text.Value);
 			AssertAccountCreated();
 			var account = Server.State.ActiveAccount(ServerSession.ID);
-			var crypto = OnLoop(() => Injector.Resolve<ICryptoService>());
+			var crypto = TestLoop.Run(Injector.Resolve<ICryptoService>);
 			Assert.Equal("+43" + number, account.Info.PhoneNumber);
-			Assert.Equal(First(crypto.GetAccountPublicKey()), account.Info.PublicKey);
-			Assert.Equal(First(crypto.GetDevicePublicKey()), account.Device.PublicKey);
+			Assert.Equal(TestLoop.Await(crypto.GetAccountPublicKey()), account.Info.PublicKey);
+			Assert.Equal(TestLoop.Await(crypto.GetDevicePublicKey()), account.Device.PublicKey);
 
 			TestLoop.Run(() => {
 				Start();

@@ -47,9 +47,8 @@ namespace Connect.Tests
 
 		static IFileService Service()
 		{
-			IFileService service = null;
-			AppSettings settings = null;
-			TestLoop.Run(() => { service = Injector.Resolve<IFileService>(); settings = Injector.Resolve<AppSettings>(); });
+			var service = TestLoop.Run(Injector.Resolve<IFileService>);
+			var settings = TestLoop.Run(Injector.Resolve<AppSettings>);
 			TestLoop.PumpUntil(() => settings.SettingsAreLoaded.Value && NetworkStatus.IsServerReachable.Value);
 			return service;
 		}
@@ -143,16 +142,16 @@ namespace Connect.Tests
 			}
 
 			TestLoop.PumpUntil(() => NetworkStatus.IsServerReachable.Value);
+			var local = files.AddFileWithoutUpload(Source("local.txt", Bytes(600)).ToURL());
 			var directBytes = Bytes(5000);
 			var direct = files.AddFileToUpload(Source("direct.png", directBytes).ToURL());
 			TestLoop.PumpUntil(() => Server.State.FindFile(direct) != null);
 			Assert.Equal(directBytes, Server.State.FindFile(direct).Content);
 
-			var local = files.AddFileWithoutUpload(Source("local.txt", Bytes(600)).ToURL());
+			// By the time the later file is uploaded, the one without upload has not been.
+			Assert.Null(Server.State.FindFile(local));
 			Assert.Equal("local.txt", Read(db => db.Files.Single(f => f.ID == local)).FileName);
 			Assert.False(Read(db => db.FilesToUpload.Any(f => f.ID == local)));
-			TestLoop.Pump(20);
-			Assert.Null(Server.State.FindFile(local));
 		}
 
 		[Fact]

@@ -5,6 +5,7 @@ using Connect.DependencyInjection;
 using Connect.Networking;
 using Connect.Notebook;
 using Connect.Notebook.ViewModels;
+using Connect.Shared.ProtoMessages.Videos;
 using Connect.Startup;
 using UnityEngine;
 using UnityEngine.VR;
@@ -18,10 +19,8 @@ namespace Connect.Tests
 
 		static NotebookViewStack Stack()
 		{
-			var _ = ServerFixture.Server;
-			NotebookViewStack stack = null;
-			TestLoop.Run(() => stack = Injector.Resolve<NotebookViewStack>());
-			return stack;
+			_ = ServerFixture.Server;
+			return TestLoop.Run(Injector.Resolve<NotebookViewStack>);
 		}
 
 		/// <summary>The stack's switched-off notebook; a tutorial left by an earlier test is powered off.</summary>
@@ -83,8 +82,8 @@ namespace Connect.Tests
 				TestLoop.PumpUntil(() => !NetworkStatus.IsServerReachable.Value);
 				var notebook = SwitchedOff(stack);
 				TestLoop.Run(() => notebook.PowerOnCommand.Execute());
-				var until = DateTime.UtcNow.AddSeconds(1);
-				TestLoop.PumpUntil(() => DateTime.UtcNow > until);
+				// A list asked for after the power on comes back, and the notebook still waits.
+				TestLoop.Await(Remoting.Call<GetVideoInfosResponse>(new GetVideoInfosRequest { Category = VideoCategory.NotebookTutorial }));
 				Assert.Same(notebook, stack.CurrentViewModel.Value);
 				config.SimulateOfflineEnvironment.Set(false);
 				TestLoop.PumpUntil(() => stack.CurrentViewModel.Value is NotebookTutorial);
@@ -131,12 +130,7 @@ namespace Connect.Tests
 			TestLoop.PumpUntil(() => notebook.BackgroundTexture.Value.width == 8);
 		}
 
-		static VideoPlayer Player(bool autoPlay)
-		{
-			VideoPlayer player = null;
-			TestLoop.Run(() => player = new VideoPlayer.Builder().Build("http://video", autoPlay));
-			return player;
-		}
+		static VideoPlayer Player(bool autoPlay) => TestLoop.Run(() => new VideoPlayer.Builder().Build("http://video", autoPlay));
 
 		/// <summary>Which of play, pause and force load is shown.</summary>
 		static (bool play, bool pause, bool forceLoad) Shown(VideoPlayer player) =>

@@ -68,9 +68,7 @@ namespace Connect.Tests
 		{
 			var type = typeof(IAutoUpdaterService).Assembly.GetType(typeName, true);
 			var resolve = typeof(Injector).GetMethod(nameof(Injector.Resolve), Type.EmptyTypes).MakeGenericMethod(type);
-			T resolved = default;
-			TestLoop.Run(() => resolved = (T)resolve.Invoke(null, null));
-			return resolved;
+			return TestLoop.Run(() => (T)resolve.Invoke(null, null));
 		}
 
 		[Fact]
@@ -95,25 +93,14 @@ namespace Connect.Tests
 		[Fact]
 		public void UpdateScreen_WaitsForWifi_FollowsTheDownload_BacksUpInstalls_CancelSuspends()
 		{
-			AppSettings settings = null;
-			TestLoop.Run(() => settings = Injector.Resolve<AppSettings>());
+			var settings = TestLoop.Run(Injector.Resolve<AppSettings>);
 			TestLoop.PumpUntil(() => settings.SettingsAreLoaded.Value);
-			AndroidUpdatePlugin plugin = null;
+			var plugin = TestLoop.Run(Injector.Resolve<AndroidUpdatePlugin>);
 			var updates = new List<UpdateType>();
-			TestLoop.Run(() => {
-				plugin = Injector.Resolve<AndroidUpdatePlugin>();
-				Injector.Resolve<IAutoUpdaterService>().Update.Subscribe(updates.Add);
-			});
+			TestLoop.Run(() => Injector.Resolve<IAutoUpdaterService>().Update.Subscribe(updates.Add));
 			Assert.Equal(UpdateType.None, updates.First());
 
-			var served = Path.Combine(ConnectServerApp.WebRoot, "static", Context.BuildConfiguration.AppName + ".apk");
-			if (!File.Exists(served)) {
-				Directory.CreateDirectory(Path.GetDirectoryName(served));
-				var bytes = new byte[300 * 1024];
-				new System.Random(1).NextBytes(bytes);
-				File.WriteAllBytes(served, bytes);
-			}
-			var apk = File.ReadAllBytes(served);
+			var apk = File.ReadAllBytes(Path.Combine(ConnectServerApp.WebRoot, "static", Context.BuildConfiguration.AppName + ".apk"));
 			if (Directory.Exists(UpdaterPath("")))
 				Directory.Delete(UpdaterPath(""), true);
 
@@ -124,8 +111,7 @@ namespace Connect.Tests
 				TestLoop.PumpUntil(() => !NetworkStatus.HasWIFI.Value);
 
 				var builder = Resolve<object>("Connect.AutoUpdater.ViewModels.UpdateInProgress+Builder");
-				UpdateInProgress screen = null;
-				TestLoop.Run(() => screen = (UpdateInProgress)builder.GetType().GetMethod("Build").Invoke(builder, null));
+				var screen = TestLoop.Run(() => (UpdateInProgress)builder.GetType().GetMethod("Build").Invoke(builder, null));
 				var shown = new List<(string Text, float Progress)>();
 				TestLoop.Run(() => screen.StatusText.Subscribe(text => shown.Add((text, screen.ProgressBar.Value.Value))));
 
