@@ -35,21 +35,22 @@ namespace Connect.Tests
 		public StartupTests()
 		{
 			StartupFixture.Start();
-			stack = OnLoop(() => Injector.Resolve<ScreenSpaceViewStack>());
-			settings = OnLoop(() => Injector.Resolve<AppSettings>());
+			stack = TestLoop.Run(Injector.Resolve<ScreenSpaceViewStack>);
+			settings = TestLoop.Run(Injector.Resolve<AppSettings>);
 			TestLoop.PumpUntil(() => settings.SettingsAreLoaded.Value);
-		}
-
-		static T OnLoop<T>(Func<T> get)
-		{
-			var value = default(T);
-			TestLoop.Run(() => value = get());
-			return value;
 		}
 
 		static string Stored(string key) => TestLoop.Await(Database.Read(db => db.Settings.Single(s => s.Key == key).Value));
 		static T Now<T>(IObservable<T> value) => ((IReadOnlyReactiveProperty<T>)value).Value;
 		static void Run(Action action) => TestLoop.Run(action);
+
+		/// <summary>The setting's value now; the action puts it back.</summary>
+		static Action Saved<T>(IReactiveProperty<T> setting)
+		{
+			var value = setting.Value;
+			return () => setting.Value = value;
+		}
+
 		ViewModel Current => stack.CurrentViewModel.Value;
 
 		/// <summary>The stack as a new start injects it (a new query builder and waiting context), then its Init.</summary>
@@ -101,12 +102,12 @@ namespace Connect.Tests
 			Assert.Equal(("ALWAYS", "NEVER", "False"), (Stored("LoadLevelMedia"), Stored("LoadLevelHome"), Stored("IsFirstStartOnlyUseForModulesDecision")));
 
 			var shown = new List<ViewModel>();
-			using (OnLoop(() => stack.CurrentViewModel.Subscribe(shown.Add)))
+			using (TestLoop.Run(() => stack.CurrentViewModel.Subscribe(shown.Add)))
 				StartToLoadingScreen();
 			Assert.DoesNotContain(shown, vm => vm is OptionalModuleLoadingQuery);
 			Assert.NotSame(shown.First(), shown.Last());
 
-			var recommended = settings.RecommendedEnableLoadLevelMedia.Value;
+			var restore = Saved(settings.RecommendedEnableLoadLevelMedia);
 			try {
 				Run(() => settings.RecommendedEnableLoadLevelMedia.Value = LoadLevelLoadType.NEVER);
 				StartScreenSpace(true);
@@ -118,7 +119,7 @@ namespace Connect.Tests
 				Run(() => ((OptionalModuleLoadingQuery)Current).NoButton.Button.Execute());
 				Assert.IsType<LoadingScreen>(Current);
 			} finally {
-				Run(() => settings.RecommendedEnableLoadLevelMedia.Value = recommended);
+				Run(restore);
 			}
 		}
 
@@ -131,7 +132,7 @@ namespace Connect.Tests
 				File.Delete(Storage.PersistentFilePath("AssetBundles/" + name));
 			}
 			var assets = StartupFixture.Assets;
-			var onlyWifi = settings.DownloadOnlyWithWIFI.Value;
+			var restore = new[] { Saved(settings.DownloadOnlyWithWIFI), Saved(settings.PatchingFailedBefore), Saved(settings.LoadLevelMedia) };
 			try {
 				assets.Bundles[LoadLevel.Basic] = new[] { bundles[0] };
 				assets.Bundles[LoadLevel.Media] = new[] { bundles[1] };
@@ -166,7 +167,7 @@ namespace Connect.Tests
 			} finally {
 				Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 				assets.Bundles.Clear();
-				Run(() => (settings.DownloadOnlyWithWIFI.Value, settings.PatchingFailedBefore.Value) = (onlyWifi, 0));
+				Run(() => Array.ForEach(restore, put => put()));
 			}
 		}
 
@@ -174,8 +175,9 @@ namespace Connect.Tests
 		public void LoadingOptions_FromCommand_MobileRows_StoredWithRecommendation_LanguageReloads_LogLevelNotInRelease()
 		{
 			var graphics = GlobalConfiguration.Instance.Graphics;
-			var old = (settings.DownloadOnlyWithWIFI.Value, settings.NewsletterRegistration.Value, settings.UseReflections.Get(), settings.RecommendedUseReflections.Value,
-				settings.TextureQuality.Value, settings.RecommendedTextureQuality.Value, settings.LoadLevelHome.Value, settings.RecommendedEnableLoadLevelHome.Value);
+			var reflections = settings.UseReflections.Get();
+			var restore = new[] { Saved(settings.DownloadOnlyWithWIFI), Saved(settings.NewsletterRegistration), Saved(settings.RecommendedUseReflections), Saved(settings.TextureQuality),
+				Saved(settings.RecommendedTextureQuality), Saved(settings.LoadLevelHome), Saved(settings.RecommendedEnableLoadLevelHome) };
 			try {
 				// The recommendations the screen is built with.
 				Run(() => {
@@ -185,9 +187,8 @@ namespace Connect.Tests
 				});
 				var screen = StartToLoadingScreen();
 				Run(() => screen.OpenOptionsCommand.Execute());
-				var options = Assert.IsType<LoadingOptions>(Current);
+				var m = Assert.IsType<LoadingOptions>(Current).OptionModules;
 				Assert.True(GlobalConfiguration.Instance.HasEverOpenedLoadingOptions.Get());
-				var m = options.OptionModules;
 				Assert.Equal(new[] { "Language", "Download only with Wi-Fi", "Newsletter", "Texture quality", "Reflections", "Load the home module", "Load the media module", "Log level" },
 					m.Select(module => Now(module is Module d ? d.DescriptionLocalizedText : ((CheckboxModule)module).DescriptionLocalizedText)));
 
@@ -222,10 +223,8 @@ namespace Connect.Tests
 			} finally {
 				Context.BuildConfiguration = StartupFixture.BuildConfiguration;
 				Run(() => {
-					(settings.DownloadOnlyWithWIFI.Value, settings.NewsletterRegistration.Value) = (old.Item1, old.Item2);
-					settings.UseReflections.Set(old.Item3);
-					(settings.RecommendedUseReflections.Value, settings.TextureQuality.Value, settings.RecommendedTextureQuality.Value) = (old.Item4, old.Item5, old.Item6);
-					(settings.LoadLevelHome.Value, settings.RecommendedEnableLoadLevelHome.Value) = (old.Item7, old.Item8);
+					Array.ForEach(restore, put => put());
+					settings.UseReflections.Set(reflections);
 				});
 			}
 		}
@@ -236,8 +235,7 @@ namespace Connect.Tests
 			var memo = new Memo("Title", new object[] { new Memo.Element.SingleLineText("Hello"), new Memo.Element.Divider() }, new ReactiveCommand());
 			Assert.False(memo.GoBackCommand.CanExecute.Value || memo.QuestionMarkCommand.CanExecute.Value);
 
-			var dialog = OnLoop(() => Injector.Resolve<Memo2Buttons.Builder>().Build("Title", null, new ReactiveCommand(), "One", "first", new ReactiveCommand(), "Two", "second"));
-			StartToLoadingScreen();
+			var dialog = TestLoop.Run(() => Injector.Resolve<Memo2Buttons.Builder>().Build("Title", null, new ReactiveCommand(), "One", "first", new ReactiveCommand(), "Two", "second"));
 			Run(() => stack.Load(dialog));
 			Run(() => dialog.CloseCommand.Execute());
 			Assert.Null(Current);
