@@ -1,7 +1,6 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Net;
 using System.Net.Http;
 using UniRx;
 using UnityEngine.Networking;
@@ -41,12 +40,12 @@ namespace Connect.Networking
 
 		/// <summary>The server's Last-Modified time of the file at url, in UTC.</summary>
 		public static IObservable<DateTime> GetLastModifiedTime(string url) =>
-			Observable.ReturnUnit().ContinueWith(_ =>
+			Observable.Defer(() =>
 			{
 				var request = UnityWebRequest.Head(url);
 				return request.Send().AsAsyncOperationObservable().Select(_ =>
 				{
-					var error = Failure(request);
+					var error = ServerHttp.Failure(request);
 					if (error != null)
 						throw error;
 					var lastModified = request.GetResponseHeader("Last-Modified");
@@ -68,7 +67,7 @@ namespace Connect.Networking
 				var done = request.Send().AsAsyncOperationObservable().Subscribe(_ =>
 				{
 					handler.Close();
-					var error = Failure(request);
+					var error = ServerHttp.Failure(request);
 					if (error != null) {
 						File.Delete(tempPath);
 						observer.OnError(error);
@@ -88,16 +87,6 @@ namespace Connect.Networking
 					File.Delete(tempPath);
 				});
 			});
-
-		/// <summary>Why the request failed (an error status or no answer), null when it did not.</summary>
-		private static Exception Failure(UnityWebRequest request)
-		{
-			if (request.responseCode > 200)
-				return new HttpRequestException($"{request.url} answered {request.responseCode}", null, (HttpStatusCode)request.responseCode);
-			if (request.isError)
-				return new HttpRequestException($"{request.url}: {request.error}");
-			return null;
-		}
 
 		/// <summary>Writes the body to the temporary file and reports the progress of each chunk.</summary>
 		private class FileHandler : DownloadHandlerScript

@@ -47,8 +47,7 @@ namespace Connect.Networking
 			request.Send().AsAsyncOperationObservable().Subscribe(_ =>
 			{
 				pingInFlight = false;
-				serverReachable.Value = !request.isError && request.responseCode == 200
-					&& !server.SimulateOfflineEnvironment.Get();
+				serverReachable.Value = ServerHttp.Failure(request) == null && !server.SimulateOfflineEnvironment.Get();
 			});
 		}
 	}

@@ -13,7 +13,7 @@ namespace Connect.Networking
 	internal static class ServerHttp
 	{
 		public static IObservable<byte[]> Post(string url, byte[] body, string contentType) =>
-			Observable.ReturnUnit().ContinueWith(_ =>
+			Observable.Defer(() =>
 			{
 				var request = new UnityWebRequest(url, "POST", new DownloadHandlerBuffer(), new UploadHandlerRaw(body) { contentType = contentType });
 				if (ServerSession.ID != null)
@@ -21,13 +21,21 @@ namespace Connect.Networking
 
 				return request.Send().AsAsyncOperationObservable().Select(_ =>
 				{
-					if (request.isError)
-						throw new HttpRequestException($"{url}: {request.error}");
-					if (request.responseCode != 200)
-						throw new HttpRequestException($"{url} answered {request.responseCode}: {request.downloadHandler.text}",
-							null, (HttpStatusCode)request.responseCode);
+					var error = Failure(request);
+					if (error != null)
+						throw error;
 					return request.downloadHandler.data;
 				});
 			});
+
+		/// <summary>Why a finished request failed (a status other than 200, or no answer), null when it did not.</summary>
+		public static Exception Failure(UnityWebRequest request)
+		{
+			if (request.responseCode > 200)
+				return new HttpRequestException($"{request.url} answered {request.responseCode}", null, (HttpStatusCode)request.responseCode);
+			if (request.isError)
+				return new HttpRequestException($"{request.url}: {request.error}");
+			return null;
+		}
 	}
 }
