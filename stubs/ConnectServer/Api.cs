@@ -1,16 +1,12 @@
-// Stand-in for the Connect game server (not available here): the JSON bodies of its web services.
+// Stand-in for the Connect game server (not available here): the JSON bodies of its web services that
+// the client sends as anonymous objects; the others are the client's own DTOs (Connect.ServerProxy).
 using System;
+using Connect.ServerProxy._Generated.WebServices;
 
 namespace ConnectServer.Api
 {
-	public enum SessionActivationResult { SuccessfullyActivatedSession, InvalidActivationCode, ExpiredActivationCode }
-
-	public record AccountInfo(string PhoneNumber, string EmailAddress, string PublicKey, string KickstarterUnlockCode);
-	public record DeviceInfo(string Identifier, string Name, string Type, string Model, string PublicKey);
-	public record CreateAccountRequest(AccountInfo Account, DeviceInfo Device);
-	public record CreateAccountResult(string ErrorMessage, DateTime ActivationCodeValidUntil, Guid AccountID, string SessionID);
+	public record CreateAccountRequest(AccountWebService.AccountInfo Account, AccountWebService.DeviceInfo Device);
 	public record ActivateSessionRequest(string ActivationCode);
 	public record TokenRequest(string Token);
 	public record FileRequest(Guid FileID);
-	public record StoredFile(Guid FileID, string FileName, byte[] Content);
 }

@@ -7,6 +7,8 @@ using System.IO;
 using System.Linq;
 using System.Text.Json.Serialization;
 using System.Threading.Tasks;
+using Connect.Networking;
+using Connect.ServerProxy._Generated.DTOs;
 using Connect.Shared.ProtoMessages;
 using Connect.Shared.ProtoMessages.Items;
 using Connect.Shared.ProtoMessages.Videos;
@@ -21,8 +23,6 @@ namespace ConnectServer
 {
 	public sealed class ConnectServerApp
 	{
-		public const string SessionHeader = "Connect-Session";
-
 		public WebApplication App { get; }
 		public ServerState State { get; }
 
@@ -63,13 +63,13 @@ namespace ConnectServer
 
 			app.MapPost("/api/Session/ActivateSession", (HttpRequest http, ActivateSessionRequest request) =>
 				state.ActivateSession(Session(http), request.ActivationCode));
-			app.MapPost("/api/Session/RefreshFirebaseToken", (HttpRequest http, TokenRequest request) =>
+			app.MapPost("/api/Session/RefreshFirebaseToken", (TokenRequest request) =>
 			{
-				state.SetFirebaseToken(Session(http), request.Token);
+				state.LastFirebaseToken = request.Token;
 				return Results.Ok();
 			});
 
-			app.MapPost("/api/File/UploadFile", (StoredFile file) =>
+			app.MapPost("/api/File/UploadFile", (FileDTOU file) =>
 			{
 				state.StoreFile(file);
 				return Results.Ok();
@@ -99,10 +99,7 @@ namespace ConnectServer
 			App.DisposeAsync().AsTask().GetAwaiter().GetResult();
 		}
 
-		/// <summary>The activation code last sent to a phone number or e-mail address.</summary>
-		public string LastActivationCode(string phoneOrAddress) => State.LastActivationCode(phoneOrAddress);
-
-		private static string Session(HttpRequest http) => http.Headers[SessionHeader].FirstOrDefault();
+		private static string Session(HttpRequest http) => http.Headers[ServerSession.HeaderName].FirstOrDefault();
 
 		private static async Task<IResult> Remoting(HttpRequest http, ServerState state)
 		{

@@ -7,8 +7,11 @@ using System.Linq;
 using System.Security.Cryptography;
 using System.Text.Json;
 using System.Text.Json.Serialization;
+using Connect.ServerProxy._Generated.DTOs;
+using Connect.ServerProxy._Generated.Enums;
 using Connect.Shared.ProtoMessages.Videos;
 using ConnectServer.Api;
+using static Connect.ServerProxy._Generated.WebServices.AccountWebService;
 
 namespace ConnectServer
 {
@@ -32,7 +35,6 @@ namespace ConnectServer
 	{
 		public class Account
 		{
-			public Guid ID;
 			public string Contact;
 			public AccountInfo Info;
 			public DeviceInfo Device;
@@ -40,12 +42,11 @@ namespace ConnectServer
 			public string ActivationCode;
 			public DateTime ActivationCodeValidUntil;
 			public bool IsActive;
-			public string FirebaseToken;
 		}
 
 		private readonly object _lock = new object();
 		private readonly List<Account> _accounts = new List<Account>();
-		private readonly Dictionary<Guid, StoredFile> _files = new Dictionary<Guid, StoredFile>();
+		private readonly Dictionary<Guid, FileDTOU> _files = new Dictionary<Guid, FileDTOU>();
 
 		public ServerData Data { get; }
 		public TimeSpan ActivationCodeLifetime { get; set; } = TimeSpan.FromMinutes(5);
@@ -64,18 +65,17 @@ namespace ConnectServer
 		public CreateAccountResult CreateAccount(CreateAccountRequest request)
 		{
 			var info = request.Account;
-			var byPhone = !string.IsNullOrEmpty(info?.PhoneNumber);
-			var contact = byPhone ? info.PhoneNumber : info?.EmailAddress;
+			var byPhone = !string.IsNullOrEmpty(info.PhoneNumber);
+			var contact = byPhone ? info.PhoneNumber : info.EmailAddress;
 			if (string.IsNullOrEmpty(contact))
-				return new CreateAccountResult("A phone number or an e-mail address is needed.", default, default, null);
+				return new CreateAccountResult { ErrorMessage = "A phone number or an e-mail address is needed." };
 
 			lock (_lock) {
 				if (_accounts.Any(a => a.IsActive && a.Contact == contact))
-					return new CreateAccountResult($"There is already an account for {contact}.", default, default, null);
+					return new CreateAccountResult { ErrorMessage = $"There is already an account for {contact}." };
 
 				var account = new Account
 				{
-					ID = Guid.NewGuid(),
 					Contact = contact,
 					Info = info,
 					Device = request.Device,
@@ -86,7 +86,7 @@ namespace ConnectServer
 				_accounts.Add(account);
 				// The console is this stand-in's SMS and e-mail gateway.
 				Console.WriteLine($"[{(byPhone ? "SMS" : "e-mail")} to {contact}] Your Connect activation code is {account.ActivationCode} (valid until {account.ActivationCodeValidUntil:HH:mm:ss} UTC).");
-				return new CreateAccountResult(null, account.ActivationCodeValidUntil, account.ID, account.SessionID);
+				return new CreateAccountResult { ActivationCodeValidUntil = account.ActivationCodeValidUntil, SessionID = account.SessionID };
 			}
 		}
 
@@ -116,24 +116,14 @@ namespace ConnectServer
 		}
 
 		/// <summary>The Firebase token last sent by any client, with or without a session.</summary>
-		public string LastFirebaseToken { get; private set; }
+		public string LastFirebaseToken { get; set; }
 
-		public void SetFirebaseToken(string sessionID, string token)
-		{
-			lock (_lock) {
-				LastFirebaseToken = token;
-				var account = _accounts.FirstOrDefault(a => a.SessionID == sessionID);
-				if (account != null)
-					account.FirebaseToken = token;
-			}
-		}
-
-		public void StoreFile(StoredFile file)
+		public void StoreFile(FileDTOU file)
 		{
 			lock (_lock) _files[file.FileID] = file;
 		}
 
-		public StoredFile FindFile(Guid fileID)
+		public FileDTOU FindFile(Guid fileID)
 		{
 			lock (_lock) return _files.TryGetValue(fileID, out var file) ? file : null;
 		}

@@ -135,7 +135,7 @@ namespace Connect.Tests
 			Assert.Matches(@"\(4:\d+\)$", vm.SubmitButton.Text.Value);
 			Assert.False(vm.SubmitButton.IsEnabled.Value);
 
-			var code = Server.LastActivationCode("+43" + number);
+			var code = Server.State.LastActivationCode("+43" + number);
 			TestLoop.Run(() => {
 				vm.ActivationCode.Text.Value = code == "000000" ? "000001" : "000000";
 				vm.SubmitButton.ClickCommand.Execute();
@@ -190,7 +190,7 @@ namespace Connect.Tests
 				Server.State.ActivationCodeLifetime = TimeSpan.FromMinutes(5);
 			}
 			TestLoop.Run(() => {
-				vm.ActivationCode.Text.Value = Server.LastActivationCode(vm.PhoneNumberPrefix.Value + number);
+				vm.ActivationCode.Text.Value = Server.State.LastActivationCode(vm.PhoneNumberPrefix.Value + number);
 				vm.SubmitButton.ClickCommand.Execute();
 			});
 			TestLoop.PumpUntil(() => vm.StatusMessage.Value != "");
@@ -214,7 +214,7 @@ namespace Connect.Tests
 			TestLoop.PumpUntil(() => vm.ActivationCode.IsVisible.Value);
 			Assert.False(vm.EmailAddress.IsEnabled.Value);
 
-			var code = Server.LastActivationCode(address);
+			var code = Server.State.LastActivationCode(address);
 			TestLoop.Run(() => {
 				vm.ActivationCode.Text.Value = code == "000000" ? "000001" : "000000";
 				vm.SubmitButton.ClickCommand.Execute();
@@ -246,7 +246,7 @@ namespace Connect.Tests
 
 			TestLoop.PumpUntil(() => vm.SubmitButtonWithoutRegistration.IsEnabled.Value);
 			TestLoop.Run(() => {
-				vm.ActivationCode.Text.Value = Server.LastActivationCode(number);
+				vm.ActivationCode.Text.Value = Server.State.LastActivationCode(number);
 				vm.SubmitButtonWithoutRegistration.ClickCommand.Execute();
 			});
 			AssertAccountCreated();

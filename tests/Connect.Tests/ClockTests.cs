@@ -101,7 +101,7 @@ namespace Connect.Tests
 			var server = ServerFixture.Server;
 			var created = TestLoop.Await(new AccountWebService().CreateAccount(new AccountWebService.AccountInfo { PhoneNumber = TestAccountPhone }, new AccountWebService.DeviceInfo()));
 			Assert.Null(created.ErrorMessage);
-			TestLoop.Await(new SessionWebService().ActivateSession(server.LastActivationCode(TestAccountPhone)));
+			TestLoop.Await(new SessionWebService().ActivateSession(server.State.LastActivationCode(TestAccountPhone)));
 			var items = server.State.Data.Items;
 			var fromDataFile = items[TestAccountPhone];
 			try {

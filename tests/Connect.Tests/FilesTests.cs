@@ -11,11 +11,11 @@ using Connect.GUISupport;
 using Connect.Networking;
 using Connect.Persistence.Contexts;
 using Connect.Persistence.Types;
+using Connect.ServerProxy._Generated.DTOs;
 using Connect.Settings;
 using Connect.ThreadSupport;
 using Connect.UnityBridge;
 using ConnectServer;
-using ConnectServer.Api;
 using UniRx;
 using UnityEngine;
 using Xunit;
@@ -105,7 +105,7 @@ namespace Connect.Tests
 
 			var id = Guid.NewGuid();
 			var note = Bytes(300);
-			Server.State.StoreFile(new StoredFile(id, "note.txt", note));
+			Server.State.StoreFile(new FileDTOU { FileID = id, FileName = "note.txt", Content = note });
 			var url = TestLoop.Await(files.GetURL(id));
 			Assert.Equal(Storage.PersistentFilePath($"Files/{id}.txt").ToURL(), url);
 			Assert.Equal(note, File.ReadAllBytes(url.ToFilePath()));

@@ -119,7 +119,7 @@ namespace Connect.Tests
 			Assert.Null(created.ErrorMessage);
 			Assert.Equal(created.SessionID, ServerSession.ID);
 			Assert.True(created.ActivationCodeValidUntil > DateTime.UtcNow);
-			var code = Server.LastActivationCode(phone);
+			var code = Server.State.LastActivationCode(phone);
 
 			var wrong = ((int.Parse(code) + 1) % 1000000).ToString("D6");
 			Assert.Equal(SessionActivationResult.InvalidActivationCode, TestLoop.Await(sessions.ActivateSession(wrong)));
@@ -130,7 +130,7 @@ namespace Connect.Tests
 			try {
 				var address = $"{Guid.NewGuid():N}@example.com";
 				Assert.Null(CreateAccount("", address).ErrorMessage);
-				Assert.Equal(SessionActivationResult.ExpiredActivationCode, TestLoop.Await(sessions.ActivateSession(Server.LastActivationCode(address))));
+				Assert.Equal(SessionActivationResult.ExpiredActivationCode, TestLoop.Await(sessions.ActivateSession(Server.State.LastActivationCode(address))));
 			} finally {
 				Server.State.ActivationCodeLifetime = TimeSpan.FromMinutes(5);
 			}

@@ -28,7 +28,6 @@ namespace Connect.ServerProxy._Generated.WebServices
 			/// <summary>Null when the account was created; otherwise the server's reason, for the user.</summary>
 			public string ErrorMessage { get; set; }
 			public DateTime ActivationCodeValidUntil { get; set; }
-			public Guid AccountID { get; set; }
 			public string SessionID { get; set; }
 		}
 
