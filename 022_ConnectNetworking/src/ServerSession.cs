@@ -1,3 +1,6 @@
+using System;
+using UniRx;
+
 namespace Connect.Networking
 {
 	/// <summary>
@@ -8,6 +11,17 @@ namespace Connect.Networking
 	{
 		public const string HeaderName = "Connect-Session";
 
-		public static string ID { get; set; }
+		private static readonly ReactiveProperty<string> id = new ReactiveProperty<string>();
+
+		public static string ID
+		{
+			get => id.Value;
+			set => id.Value = value;
+		}
+
+		/// <summary>The ID now, on each change, and again once the server has activated it.</summary>
+		public static IObservable<string> Changes => id;
+
+		public static void NotifyActivated() => id.SetValueAndForceNotify(id.Value);
 	}
 }

@@ -12,7 +12,7 @@ namespace Connect.Items
 	/// <summary>
 	/// The item stacks of the account whose session the app holds (ServerSession): the server
 	/// answers RestoreItemsRequest for that session's account. Restored each time the server becomes
-	/// reachable.
+	/// reachable with a session, and when the session changes or is activated.
 	/// </summary>
 	public class ItemService : IItemService
 	{
@@ -21,7 +21,10 @@ namespace Connect.Items
 
 		public ItemService()
 		{
-			NetworkStatus.IsServerReachable.WhereTrue().Subscribe(_ => Restore());
+			NetworkStatus.IsServerReachable
+				.CombineLatest(ServerSession.Changes, (reachable, session) => reachable && session != null)
+				.WhereTrue()
+				.Subscribe(_ => Restore());
 		}
 
 		public IObservable<ItemStack[]> GetActivatedItems(Guid[] itemDefinitionIds) =>
