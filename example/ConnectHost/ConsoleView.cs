@@ -71,13 +71,10 @@ namespace ConnectHost
 				return;
 			}
 			var type = value.GetType();
-			var valueProperty = type.GetProperty("Value");
-			if (valueProperty != null && ObservedType(type) != null) {
-				Render(valueProperty.GetValue(value), path, output, depth);
-				return;
-			}
 			if (ObservedType(type) != null) {
-				Render(Latest(value), path, output, depth);
+				// A reactive value shows its Value, any other observable its latest value.
+				var valueProperty = type.GetProperty("Value");
+				Render(valueProperty != null ? valueProperty.GetValue(value) : Latest(value), path, output, depth);
 				return;
 			}
 			if (depth > 6)

@@ -22,9 +22,11 @@ namespace Connect.Account.Internal
         [Inject] private AppSettings AppSettings;
         [Inject] private ScreenSpaceViewStack ScreenSpaceViewStack;
 
+        /// <summary>
+        /// Keeps the session of the activated account (AccountWebService.CreateAccount has made it the current one).
+        /// </summary>
         public void CreateAccount(AccountWebService.CreateAccountResult result)
         {
-            ServerSession.ID = result.SessionID;
             Database.Save(new Setting { Key = SessionSettingKey, Value = result.SessionID });
             AppSettings.WasLoggedInBefore.Value = true;
             ScreenSpaceViewStack.Clear();
