@@ -63,17 +63,9 @@ namespace ConnectServer
 
 			app.MapPost("/api/Session/ActivateSession", (HttpRequest http, ActivateSessionRequest request) =>
 				state.ActivateSession(Session(http), request.ActivationCode));
-			app.MapPost("/api/Session/RefreshFirebaseToken", (TokenRequest request) =>
-			{
-				state.LastFirebaseToken = request.Token;
-				return Results.Ok();
-			});
+			app.MapPost("/api/Session/RefreshFirebaseToken", (TokenRequest request) => { state.LastFirebaseToken = request.Token; });
 
-			app.MapPost("/api/File/UploadFile", (FileDTOU file) =>
-			{
-				state.StoreFile(file);
-				return Results.Ok();
-			});
+			app.MapPost("/api/File/UploadFile", (FileDTOU file) => state.StoreFile(file));
 			app.MapPost("/api/File/DownloadFile", (FileRequest request) =>
 			{
 				var file = state.FindFile(request.FileID);
