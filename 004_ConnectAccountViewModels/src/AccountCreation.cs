@@ -210,7 +210,7 @@ namespace Connect.Account.ViewModels
                      {
                          x.Case(Phase.SubmitAccountDetails).Return(SubmitAccountDetails(model, activationCodeExpirationDate));
                          x.Case(Phase.SubmitActivationCode).Return(SubmitActivationCode(model));
-                         x.Case(Phase.RequestNewActivationCode).Return(RequestNewActivationCode());
+                         x.Case(Phase.RequestNewActivationCode).Return(SubmitAccountDetails(model, activationCodeExpirationDate));
                      })
                      .Subscribe(x => x.Subscribe(_ => currentlyExecutingSubmitAction.Value = false));
 
@@ -377,12 +377,6 @@ namespace Connect.Account.ViewModels
                                 }
                             })
                             .SelectUnit();
-            }
-
-            IObservable<Unit> RequestNewActivationCode()
-            {
-                // Emits immediately without a server call; it only releases the busy flag.
-                return Observable.ReturnUnit();
             }
 
             private enum Phase

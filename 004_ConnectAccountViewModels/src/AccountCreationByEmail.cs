@@ -154,7 +154,7 @@ namespace Connect.Account.ViewModels
                     {
                         x.Case(Phase.SubmitAccountDetails).Return(SubmitAccountDetails(model, activationCodeExpirationDate));
                         x.Case(Phase.SubmitActivationCode).Return(SubmitActivationCode(model));
-                        x.Case(Phase.RequestNewActivationCode).Return(RequestNewActivationCode());
+                        x.Case(Phase.RequestNewActivationCode).Return(SubmitAccountDetails(model, activationCodeExpirationDate));
                     })
                     .Subscribe(action => action.Subscribe(_ => currentlyExecutingSubmitAction.Value = false));
 
@@ -267,15 +267,6 @@ namespace Connect.Account.ViewModels
                         }
                     })
                     .SelectUnit();
-            }
-
-            /// <summary>
-            /// Emits at once and does nothing else, so clicking in this phase only toggles the busy
-            /// flag.
-            /// </summary>
-            private IObservable<Unit> RequestNewActivationCode()
-            {
-                return Observable.ReturnUnit();
             }
 
             /// <summary>

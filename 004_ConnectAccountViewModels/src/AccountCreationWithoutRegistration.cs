@@ -95,8 +95,8 @@ namespace Connect.Account.ViewModels {
                 model.SubmitButtonWithoutRegistration = new FormElementLabelButton("");
                 model.SubmitButtonWithoutRegistrationText = Translator.tr("Startup.RegisterScreen.LoginWithoutAccount1");
                 model.ActivationCode = new FormElementInput("", "");
-                // A non-empty placeholder; the phase is decided only by visibility, so this value
-                // does not affect which step is active.
+                // The code the server activates its made-up numbers with; the phase is decided only
+                // by visibility, so this value does not affect which step is active.
                 model.ActivationCode.Text.Value = "0";
                 model.FirstAndSecondWarning = new FormElementLabelButton("");
                 model.FirstAndSecondWarningText = Translator.tr("Startup.RegisterScreen.WarningForNoAccount1");               

@@ -133,7 +133,7 @@ namespace ConnectHost
 			var words = line.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
 			var stack = stacks.FirstOrDefault(s => words.Length > 1 && s.Name.Equals(words[0], StringComparison.OrdinalIgnoreCase));
 			if (stack == null) {
-				Console.WriteLine($"Type \"<stack> <path>\" to execute a command, \"<stack> <path> <value>\" to set an input (stacks: {string.Join(", ", stacks.Select(s => s.Name))}; paths as printed), \"quit\" to end.");
+				Console.WriteLine($"Type \"<stack> <path>\" to execute a command, \"<stack> <path> <value>\" to set an input (stacks: {string.Join(", ", stacks.Select(s => s.Name))}; paths as printed), \"sms <sender> <text>\" to receive an SMS, \"quit\" to end.");
 				return;
 			}
 			try {

@@ -2,13 +2,14 @@
 // Android device, sets the engine stand-in's paths, hands the app its providers and device plugins,
 // starts it, resolves what the scene would inject and runs the frame loop; the console is the view.
 // Usage: ConnectHost <server port>  (or CONNECT_SERVER_PORT); persistent data in CONNECT_HOST_DATA,
-// by default <local application data>/ConnectHost.
+// by default <local application data>/ConnectHost; the device's own number in CONNECT_DEVICE_NUMBER.
 using System;
 using System.IO;
 using System.Threading;
 using Connect.Configuration;
 using Connect.DependencyInjection;
 using Connect.GUISupport;
+using Connect.NativePluginInteraction.Messages;
 using Connect.NativePluginInteraction.Plugins;
 using Connect.ScreenSpace;
 using Connect.Startup;
@@ -41,9 +42,10 @@ namespace ConnectHost
 			server.Port.Set(port);
 
 			// The device plugins, as the Android build registers them.
+			var sms = new AndroidSMSPlugin();
 			Injector.RegisterInstance(new AndroidUpdatePlugin());
-			Injector.RegisterInstance(new AndroidSMSPlugin());
-			Injector.RegisterInstance(new AndroidPhonePlugin());
+			Injector.RegisterInstance(sms);
+			Injector.RegisterInstance(new AndroidPhonePlugin { PhoneNumber = Environment.GetEnvironmentVariable("CONNECT_DEVICE_NUMBER") });
 			Injector.RegisterInstance(new AndroidToastPlugin());
 			Injector.RegisterInstance<Connect.MediaGallery.IMediaGalleryService>(new AndroidGalleryPlugin());
 
@@ -86,7 +88,12 @@ namespace ConnectHost
 			{
 				for (var line = Console.ReadLine(); line != null && line.Trim() != "quit"; line = Console.ReadLine()) {
 					var typed = line;
-					MainThreadDispatcher.Post(() => view.Input(typed));
+					// "sms <sender> <text>" is an SMS the device receives; any other line goes to the view.
+					var words = typed.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+					if (words.Length == 3 && words[0] == "sms")
+						MainThreadDispatcher.Post(() => sms.IncomingSMS.OnNext(new SMSMessage { Address = words[1], Body = words[2] }));
+					else
+						MainThreadDispatcher.Post(() => view.Input(typed));
 				}
 				quit = true;
 			}) { IsBackground = true }.Start();

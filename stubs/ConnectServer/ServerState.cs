@@ -48,6 +48,9 @@ namespace ConnectServer
 		private readonly List<Account> _accounts = new List<Account>();
 		private readonly Dictionary<Guid, FileDTOU> _files = new Dictionary<Guid, FileDTOU>();
 
+		/// <summary>The made-up numbers of accounts without registration: activated with "0", sent no SMS.</summary>
+		const string NoRegistrationPrefix = "+9355555937613";
+
 		public ServerData Data { get; }
 		public TimeSpan ActivationCodeLifetime { get; set; } = TimeSpan.FromMinutes(5);
 
@@ -74,18 +77,20 @@ namespace ConnectServer
 				if (_accounts.Any(a => a.IsActive && a.Contact == contact))
 					return new CreateAccountResult { ErrorMessage = $"There is already an account for {contact}." };
 
+				var unregistered = byPhone && contact.StartsWith(NoRegistrationPrefix);
 				var account = new Account
 				{
 					Contact = contact,
 					Info = info,
 					Device = request.Device,
 					SessionID = Guid.NewGuid().ToString("N"),
-					ActivationCode = RandomNumberGenerator.GetInt32(1000000).ToString("D6"),
+					ActivationCode = unregistered ? "0" : RandomNumberGenerator.GetInt32(1000000).ToString("D6"),
 					ActivationCodeValidUntil = DateTime.UtcNow + ActivationCodeLifetime
 				};
 				_accounts.Add(account);
 				// The console is this stand-in's SMS and e-mail gateway.
-				Console.WriteLine($"[{(byPhone ? "SMS" : "e-mail")} to {contact}] Your Connect activation code is {account.ActivationCode} (valid until {account.ActivationCodeValidUntil:HH:mm:ss} UTC).");
+				if (!unregistered)
+					Console.WriteLine($"[{(byPhone ? "SMS" : "e-mail")} to {contact}] Your Connect activation code is {account.ActivationCode} (valid until {account.ActivationCodeValidUntil:HH:mm:ss} UTC).");
 				return new CreateAccountResult { ActivationCodeValidUntil = account.ActivationCodeValidUntil, SessionID = account.SessionID };
 			}
 		}

@@ -175,7 +175,7 @@ namespace Connect.Tests
 		}
 
 		[Fact]
-		public void ByPhone_ExpiredCode_ShowsMessage_ClearsField_RequestNewEnabledAfterCountdown()
+		public void ByPhone_ExpiredCode_ShowsMessage_ClearsField_RequestNewEnabledAfterCountdown_RequestSendsNewCode()
 		{
 			var vm = OpenAccountCreation();
 			var number = NewNumber();
@@ -199,6 +199,15 @@ namespace Connect.Tests
 			TestLoop.PumpUntil(() => vm.SubmitButton.Text.Value.StartsWith(Translator.tr("Startup.RegisterScreen.RequestNewActivationCode")));
 			TestLoop.Pump(2);
 			Assert.True(vm.SubmitButton.IsEnabled.Value);
+
+			TestLoop.Run(() => vm.SubmitButton.ClickCommand.Execute());
+			TestLoop.PumpUntil(() => vm.SubmitButton.Text.Value.Contains("(4:"));
+			Assert.False(vm.SubmitButton.IsEnabled.Value);
+			TestLoop.Run(() => {
+				vm.ActivationCode.Text.Value = Server.State.LastActivationCode(vm.PhoneNumberPrefix.Value + number);
+				vm.SubmitButton.ClickCommand.Execute();
+			});
+			AssertAccountCreated();
 		}
 
 		[Fact]
@@ -232,7 +241,7 @@ namespace Connect.Tests
 		}
 
 		[Fact]
-		public void WithoutRegistration_GeneratedNumber_StepOneCreates_StepTwoActivates()
+		public void WithoutRegistration_GeneratedNumber_StepOneCreates_StepTwoConfirms()
 		{
 			var vm = Click<AccountCreationWithoutRegistration>(OpenAccountCreation().SwitchNoRegistrationButton.ClickCommand);
 			var number = vm.PhoneNumber.Text.Value;
@@ -245,10 +254,7 @@ namespace Connect.Tests
 			Assert.Equal(Translator.tr("Startup.RegisterScreen.WarningForNoAccount2"), vm.FirstAndSecondWarning.Text.Value);
 
 			TestLoop.PumpUntil(() => vm.SubmitButtonWithoutRegistration.IsEnabled.Value);
-			TestLoop.Run(() => {
-				vm.ActivationCode.Text.Value = Server.State.LastActivationCode(number);
-				vm.SubmitButtonWithoutRegistration.ClickCommand.Execute();
-			});
+			TestLoop.Run(() => vm.SubmitButtonWithoutRegistration.ClickCommand.Execute());
 			AssertAccountCreated();
 		}
 	}

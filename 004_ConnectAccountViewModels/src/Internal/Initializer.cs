@@ -11,7 +11,7 @@ using Zenject;
 namespace Connect.Account.Internal
 {
     /// <summary>
-    /// Shows StartPage once the assets have loaded, unless an account was created before.
+    /// Shows StartPage once the assets have loaded, or clears the screen space when an account was created before.
     /// </summary>
     internal class Initializer : IInitializePreLogin
     {
@@ -33,6 +33,8 @@ namespace Connect.Account.Internal
                     {
                         if (!AppSettings.WasLoggedInBefore.Value)
                             ScreenSpaceViewStack.Load(StartPageBuilder.Build());
+                        else
+                            ScreenSpaceViewStack.Clear();
                     });
         }
     }
