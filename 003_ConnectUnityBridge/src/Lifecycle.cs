@@ -20,15 +20,15 @@ namespace Connect.UnityBridge
 		{
 			var everyApplicationPause = UniRx.Observable.EveryApplicationPause();
 
-			// These are the pause events, captured at the time the app comes back.
+			// These are the pause events, captured at the time the app pauses.
 			var applicationPauses =
 				everyApplicationPause
-				.WhereFalse()
+				.WhereTrue()
 				.Select(_ => System.DateTime.UtcNow);
 
 			var applicationUnpauses =
 				everyApplicationPause
-				.WhereTrue()
+				.WhereFalse()
 				.Select(_ => System.DateTime.UtcNow);
 
 			// Zip pairs the nth value of each stream, so a pause and resume pair up only if they

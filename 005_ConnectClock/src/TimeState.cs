@@ -83,7 +83,7 @@ namespace Connect.Clock {
                 {
                     SetTimeScale(350f, false);
                 }
-                else if (TimeOfDay.ResponseCurrentHour() > 11f && TimeOfDay.ResponseCurrentHour() <= 4f)
+                else if (TimeOfDay.ResponseCurrentHour() > 11f || TimeOfDay.ResponseCurrentHour() <= 4f)
                 {
                     SetTimeScale(5f, false);
                 }
@@ -143,10 +143,11 @@ namespace Connect.Clock {
             });
 
             //set speed from mode 3d
-            _AppSettings.UserSwitchedTo3DMode.FirstTrue().Subscribe(_ =>
+            _AppSettings.UserSwitchedTo3DMode.FirstTrue().ContinueWith(_ => _AppSettings.SettingsAreLoaded.FirstTrue()).Subscribe(_ =>
             {
                 // On first start, entering 3D mode runs the clock at 25x, and the periodic speed
-                // check begins 10 seconds later.
+                // check begins 10 seconds later. IsFirstStart is read once the stored settings are
+                // loaded, as a stored switch arrives before it.
                 if (_AppSettings.IsFirstStart.Value)
                 {
                     SetTimeScale(25, false);
@@ -159,7 +160,7 @@ namespace Connect.Clock {
             });
 
             //set speed from mode pcvr
-            _AppSettings.UserSwitchedToPCVR.FirstTrue().Subscribe(_ =>
+            _AppSettings.UserSwitchedToPCVR.FirstTrue().ContinueWith(_ => _AppSettings.SettingsAreLoaded.FirstTrue()).Subscribe(_ =>
             {
                 if (_AppSettings.IsFirstStart.Value)
                 {

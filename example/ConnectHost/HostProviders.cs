@@ -91,14 +91,16 @@ namespace ConnectHost
 
 		IEnumerator<object> Load()
 		{
-			// The levels to load are known once the settings are read and the first-start queries answered.
+			// The levels to load are fixed once the settings are read and the first-start queries answered,
+			// as the app fixes then which bundles it downloads.
 			var settings = Injector.Resolve<AppSettings>();
 			while (!settings.SettingsAreLoaded.Value || settings.IsFirstStartOnlyUseForModulesDecision.Value)
 				yield return null;
+			var skipMedia = settings.LoadLevelMedia.Value == LoadLevelLoadType.NEVER;
+			var skipHome = settings.LoadLevelHome.Value == LoadLevelLoadType.NEVER;
 
 			foreach (var level in new[] { LoadLevel.Basic, LoadLevel.Media, LoadLevel.Home }) {
-				if (level == LoadLevel.Media && settings.LoadLevelMedia.Value == LoadLevelLoadType.NEVER
-					|| level == LoadLevel.Home && settings.LoadLevelHome.Value == LoadLevelLoadType.NEVER)
+				if (level == LoadLevel.Media && skipMedia || level == LoadLevel.Home && skipHome)
 					continue;
 				var names = GetAssetBundles(level);
 				for (var i = 0; i < names.Length; i++) {

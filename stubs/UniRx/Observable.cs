@@ -36,6 +36,8 @@ namespace UniRx
 
 		public static IObservable<T> Skip<T>(this IObservable<T> source, int count) => Rx.Skip(source, count);
 
+		public static IObservable<T> DistinctUntilChanged<T>(this IObservable<T> source) => Rx.DistinctUntilChanged(source);
+
 		/// <summary>
 		/// The first value that matches, as a stream (an error if the source completes without one).
 		/// </summary>

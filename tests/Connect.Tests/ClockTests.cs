@@ -211,20 +211,29 @@ namespace Connect.Tests
 				TestLoop.Run(() => { items.Results.OnNext(Owned(WeatherDevice)); items.Results.OnNext(Owned()); });
 				Assert.False(settings.WeatherDeviceAutoMode.Value);
 
-				TestLoop.Run(() => settings.IsFirstStart.Value = false);
+				TestLoop.Run(() => {
+					settings.IsFirstStart.Value = false;
+					settings.UserSwitchedTo3DMode.Value = true;
+				});
+				// A later start: the stored settings arrive one by one, the 3D switch before IsFirstStart.
+				var stored = new AppSettings();
 				items = new TestItems();
-				var later = Made(settings, items);
+				var later = Made(stored, items);
+				var scales = new List<float>();
+				TestLoop.Run(() => later.TimeScale.Subscribe(scales.Add));
+				TestLoop.PumpUntil(() => stored.SettingsAreLoaded.Value);
 				NextTick();
 				Near(15.25f, Shown);
 				Assert.Equal(4f, later.TimeScale.Value);
+				Assert.DoesNotContain(25f, scales);
 
 				// The first result is not a loss; a later one without the weather device is.
 				TestLoop.Run(() => items.Results.OnNext(Owned()));
-				Assert.False(settings.WeatherDeviceAutoMode.Value);
+				Assert.False(stored.WeatherDeviceAutoMode.Value);
 				TestLoop.Run(() => items.Results.OnNext(Owned()));
-				Assert.True(settings.WeatherDeviceAutoMode.Value);
+				Assert.True(stored.WeatherDeviceAutoMode.Value);
 				Assert.Equal(1f, later.TimeScale.Value);
-				Assert.Equal(1f, settings.TimeScale.Value);
+				Assert.Equal(1f, stored.TimeScale.Value);
 				NextTick();
 				Near(TimeOfDay.Current.Value.Hour, Shown);
 			});
@@ -258,6 +267,10 @@ namespace Connect.Tests
 					settings.UserSwitchedToPCVR.Value = true;
 				});
 				Assert.Equal(25f, first.TimeScale.Value);
+
+				// The first-start speed check, 20 s after the switch: from 11:00 to 4:00 the clock runs at 5x.
+				TestLoop.Run(() => first.SetAbsoluteTime(12f, false));
+				TestLoop.PumpUntil(() => first.TimeScale.Value == 5f, 60000);
 			});
 		}
 	}

@@ -112,7 +112,7 @@ namespace Connect.Tests
 			}
 			Assert.Single(unpauses);
 			Assert.NotEqual(default, unpauses[0].PauseTime);
-			Assert.NotEqual(default, unpauses[0].UnpauseTime);
+			Assert.True(unpauses[0].PauseTime < unpauses[0].UnpauseTime, "paused before resumed");
 
 			Assert.True(TestLoop.Run(() => MainThread.IsCurrent));
 			Assert.False(Task.Run(() => MainThread.IsCurrent).Result);

@@ -8,6 +8,7 @@ using Connect.AutoUpdater;
 using Connect.AutoUpdater.ViewModels;
 using Connect.Common.Interfaces;
 using Connect.DependencyInjection;
+using Connect.Logging;
 using Connect.NativePluginInteraction.Plugins;
 using Connect.Networking;
 using Connect.Settings;
@@ -91,7 +92,7 @@ namespace Connect.Tests
 		}
 
 		[Fact]
-		public void UpdateScreen_WaitsForWifi_FollowsTheDownload_BacksUpInstalls_CancelSuspends()
+		public void UpdateScreen_WaitsForWifi_FollowsTheDownload_BacksUpInstalls_CancelSuspends_FailedDownloadInstallsNothing()
 		{
 			var settings = TestLoop.Run(Injector.Resolve<AppSettings>);
 			TestLoop.PumpUntil(() => settings.SettingsAreLoaded.Value);
@@ -100,7 +101,8 @@ namespace Connect.Tests
 			TestLoop.Run(() => Injector.Resolve<IAutoUpdaterService>().Update.Subscribe(updates.Add));
 			Assert.Equal(UpdateType.None, updates.First());
 
-			var apk = File.ReadAllBytes(Path.Combine(ConnectServerApp.WebRoot, "static", Context.BuildConfiguration.AppName + ".apk"));
+			var served = Path.Combine(ConnectServerApp.WebRoot, "static", Context.BuildConfiguration.AppName + ".apk");
+			var apk = File.ReadAllBytes(served);
 			if (Directory.Exists(UpdaterPath("")))
 				Directory.Delete(UpdaterPath(""), true);
 
@@ -133,6 +135,19 @@ namespace Connect.Tests
 
 				TestLoop.Run(() => screen.CancelCommand.Execute());
 				Assert.Equal(UpdateType.Background, updates.Last());
+
+				File.Delete(UpdaterPath("previousVersion"));
+				File.Move(served, served + ".away");
+				try {
+					using (var log = new LogCapture()) {
+						TestLoop.Run(() => builder.GetType().GetMethod("Build").Invoke(builder, null));
+						TestLoop.PumpUntil(() => log.Lines.Any(l => l.Level == LogLevel.Error));
+						Assert.DoesNotContain(log.Lines, l => l.Text.StartsWith("Install APK"));
+					}
+				} finally {
+					File.Move(served + ".away", served);
+				}
+				Assert.False(File.Exists(UpdaterPath("previousVersion")));
 			} finally {
 				Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
 				TestLoop.Run(() => settings.DownloadOnlyWithWIFI.Value = onlyWifi);

@@ -77,12 +77,12 @@ namespace Connect.AutoUpdater.Internal
                     }).ToReactiveProperty();
 
             return FileDownload.Start(p, UpdateAPKFilePath, canDownload)
-                .CatchIgnore((Exception ex) => Log.Error(ex))
                 .DoOnCompleted(() =>
                 {
                     PreUpdate();
                     AndroidUpdatePlugin.InstallAPK(UpdateAPKFilePath);
                 })
+                .CatchIgnore((Exception ex) => Log.Error(ex))
                 .ToReactiveProperty();
         }
     }

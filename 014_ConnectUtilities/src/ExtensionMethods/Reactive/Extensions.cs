@@ -23,10 +23,10 @@ namespace Connect.Utilities.ExtensionMethods.Reactive
 			return source.WhereTrue().Take(1);
 		}
 
-		/// <summary>True while the latest value of either source is true.</summary>
+		/// <summary>True while the latest value of either source is true; emits only changes.</summary>
 		public static IObservable<bool> Or(this IObservable<bool> source, IObservable<bool> other)
 		{
-			return source.CombineLatest(other, (a, b) => a || b);
+			return source.CombineLatest(other, (a, b) => a || b).DistinctUntilChanged();
 		}
 
 		/// <summary>Each null value of source is replaced by what alternative() yields.</summary>
