@@ -115,6 +115,7 @@ namespace Connect.MessengerNetwork.Facebook.Models
                                          {
                                              if (messages.Count == 0)
                                                  hasOlderMessages.Value = false; // To prevent spamming requests. If there actually is a connection failure, the user can still achieve this by navigating away and back again.
+                                             messageCountUnloaded -= messages.Count;
                                              // The page is reversed before each message is added
                                              // as old, so the add order runs through the page back
                                              // to front.

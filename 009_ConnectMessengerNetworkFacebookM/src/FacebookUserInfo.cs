@@ -38,16 +38,19 @@ namespace Connect.MessengerNetwork.Facebook.Models
             public FacebookUserInfo Build(User u)
             {
                 // Both caches are created per build, so two builds for the same user do not share
-                // cached photos.
-                var imageCacheLarge = new CroppedTextureCache(u.ImageSrc.ToURL());
-                var imageCacheSmall = new CroppedTextureCache(u.ImageThumbSrc.ToURL());
+                // cached photos. A user without photo URLs gets no photo.
+                var hasPhoto = !string.IsNullOrEmpty(u.ImageSrc) && !string.IsNullOrEmpty(u.ImageThumbSrc);
+                var imageCacheLarge = hasPhoto ? new CroppedTextureCache(u.ImageSrc.ToURL()) : null;
+                var imageCacheSmall = hasPhoto ? new CroppedTextureCache(u.ImageThumbSrc.ToURL()) : null;
 
                 return new FacebookUserInfo(
                     u.UserId,
                     new ReactiveProperty<string>(u.UserName),
-                    new ScaledTextureLoader(res => res <= 128
-                                                       ? imageCacheSmall.LoadCroppedAndScaled(res)
-                                                       : imageCacheLarge.LoadCroppedAndScaled(res)),
+                    hasPhoto
+                        ? new ScaledTextureLoader(res => res <= 128
+                                                             ? imageCacheSmall.LoadCroppedAndScaled(res)
+                                                             : imageCacheLarge.LoadCroppedAndScaled(res))
+                        : null,
                     u.Properties
                      .Select(p => new KeyValuePair<string, string>(p.Name, p.Value))
                      .ToList()

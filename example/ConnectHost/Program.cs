@@ -35,11 +35,12 @@ namespace ConnectHost
 			Application.persistentDataPath = persistent;
 			Console.WriteLine($"Persistent data: {persistent}");
 
-			// config.yaml in the persistent folder points the app at the server stand-in.
+			// config.yaml in the persistent folder points the app at the server stand-in, stickers too.
 			var server = GlobalConfiguration.Instance.ConnectServer;
 			server.Protocol.Set("http");
 			server.URL.Set("localhost");
 			server.Port.Set(port);
+			GlobalConfiguration.Instance.StickerServer.Set(server.MakeURL("static/"));
 
 			// The device plugins, as the Android build registers them.
 			var sms = new AndroidSMSPlugin();

@@ -53,6 +53,9 @@ namespace UniRx
 		public static IObservable<TAccumulate> Aggregate<T, TAccumulate>(this IObservable<T> source, TAccumulate seed, Func<TAccumulate, T, TAccumulate> accumulator)
 			=> Rx.Aggregate(source, seed, accumulator);
 
+		public static IObservable<TAccumulate> Scan<T, TAccumulate>(this IObservable<T> source, TAccumulate seed, Func<TAccumulate, T, TAccumulate> accumulator)
+			=> Rx.Scan(source, seed, accumulator);
+
 		public static IObservable<T> Catch<T, TException>(this IObservable<T> source, Func<TException, IObservable<T>> handler)
 			where TException : Exception
 			=> Rx.Catch(source, handler);

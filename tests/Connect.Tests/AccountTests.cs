@@ -201,8 +201,8 @@ namespace Connect.Tests
 			Assert.True(vm.SubmitButton.IsEnabled.Value);
 
 			TestLoop.Run(() => vm.SubmitButton.ClickCommand.Execute());
-			TestLoop.PumpUntil(() => vm.SubmitButton.Text.Value.Contains("(4:"));
-			Assert.False(vm.SubmitButton.IsEnabled.Value);
+			// The label and the button each follow their own countdown timer.
+			TestLoop.PumpUntil(() => vm.SubmitButton.Text.Value.Contains("(4:") && !vm.SubmitButton.IsEnabled.Value);
 			TestLoop.Run(() => {
 				vm.ActivationCode.Text.Value = Server.State.LastActivationCode(vm.PhoneNumberPrefix.Value + number);
 				vm.SubmitButton.ClickCommand.Execute();

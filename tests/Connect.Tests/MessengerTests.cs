@@ -41,6 +41,7 @@ namespace Connect.Tests
 		static MessengerTests()
 		{
 			Plugin.AddUser(new User { UserId = "anna", UserName = "Anna", ImageSrc = Static + "Sticker/Duck.png", ImageThumbSrc = Static + "Objects3D/Ball.png", Properties = { new UserProperty { Name = "City", Value = "Berlin" } } });
+			Plugin.AddUser(new User { UserId = "bob", UserName = "Bob" });
 			Injector.RegisterInstance(Plugin);
 			Gateway = Get<FacebookPlugin>();
 			Assert.True(TestLoop.Await(Gateway.TryLogin(Me, Password)));
@@ -55,25 +56,19 @@ namespace Connect.Tests
 			var builder = Get<FacebookMessage.Builder>();
 			IMessage message(long at, string sender, string body, bool unread = false) => builder.Build(Msg(at, sender, body, unread));
 			var props = ConversationProperties.Create(FacebookUserRepository.LocalUser);
-			string status()
-			{
-				var s = props.ConversationStatus.Value;
-				return $"{s.NumMessagesUnread} {s.NumMessageSinceMyLastResponse} {s.ReceivedQuestionSinceMyLastResponse} {s.StatusType}";
-			}
+			// What a subscribed view is told, as it is told.
+			var told = new List<string>();
+			props.ConversationStatus.Subscribe(s => told.Add($"{s.NumMessagesUnread} {s.NumMessageSinceMyLastResponse} {s.ReceivedQuestionSinceMyLastResponse} {s.StatusType}"));
 
 			var hi = message(10, "anna", "Hi", unread: true);
 			props.AddNewMessageCommand.Execute(hi);
 			props.AddNewMessageCommand.Execute(message(11, "anna", "How are you?"));
-			Assert.Equal("1 2 True HasUnread", status());
 			props.MarkAllAsReadCommand.Execute();
-			Assert.Equal("0 2 True WaitingForMyResponse", status());
 			Assert.NotNull(hi.TimeSeenByReceiver.Value);
 
 			var mine = message(12, Me, "Fine?");
 			props.AddNewMessageCommand.Execute(mine);
-			Assert.Equal("0 0 False Neutral", status());
 			props.AddNewMessageCommand.Execute(message(13, "anna", "Good"));
-			Assert.Equal("0 1 False WaitingForTheirResponse", status());
 
 			// Older messages go to the front and change neither the status nor the last messages.
 			props.AddOldMessageCommand.Execute(message(2, Me, "Earlier"));
@@ -81,7 +76,7 @@ namespace Connect.Tests
 			Assert.Equal(new long[] { 1, 2, 10, 11, 12, 13 }.Select(i => Past + i), props.Messages.Select(m => m.ConversationIndex));
 			Assert.Same(mine, props.MyLastMessage.Value);
 			Assert.Equal("Good", Body(props.TheirLastMessage.Value));
-			Assert.Equal("0 1 False WaitingForTheirResponse", status());
+			Assert.Equal(new[] { "0 0 False Neutral", "1 1 False HasUnread", "1 2 True HasUnread", "0 2 True WaitingForMyResponse", "0 0 False Neutral", "0 1 False WaitingForTheirResponse" }, told);
 		}
 
 		[Fact]
@@ -128,7 +123,7 @@ namespace Connect.Tests
 		}
 
 		[Fact]
-		public void Conversation_Newest50_NewOnes_OlderPages()
+		public void Conversation_Newest50_NewOnes_OlderPages_NewOnesAfterPaging()
 		{
 			Plugin.AddConversation("c-page", "anna");
 			for (var i = 0; i < 120; i++)
@@ -148,6 +143,12 @@ namespace Connect.Tests
 				Execute(c.LoadOlderMessagesCommand, () => c.Messages.Count == count);
 			Assert.Equal(Enumerable.Range(0, 120).Select(i => "m" + i).Concat(new[] { "new1", "new2" }), c.Messages.Select(Body));
 			Execute(c.LoadOlderMessagesCommand, () => !c.LoadOlderMessagesCommand.CanExecute.Value);
+
+			Plugin.AddMessage("c-page", new Message { SenderId = "anna", Body = "new3" });
+			update.MessageCount = 123;
+			Assert.True(TestLoop.Run(() => c.TryLoadNewMessages(update)));
+			TestLoop.PumpUntil(() => c.Messages.Count == 123);
+			Assert.Equal("new3", Body(c.Messages.Last()));
 		}
 
 		[Fact]
@@ -186,7 +187,7 @@ namespace Connect.Tests
 		}
 
 		[Fact]
-		public void MessageAndUserBuilders()
+		public void MessageAndUserBuilders_UserWithoutPhoto()
 		{
 			var builder = Get<FacebookMessage.Builder>();
 			var image = builder.Build(new Message { UnixTimestamp = Past, SenderId = "anna", Body = "Look", ImageAttachmentSrc = { Static + "Sticker/Duck.png" }, IsUnread = true });
@@ -209,6 +210,7 @@ namespace Connect.Tests
 			Assert.Equal(new KeyValuePair<string, string>("City", "Berlin"), Anna.Properties.Single());
 			Assert.Equal(64, TestLoop.AwaitAll(Anna.Photo.Load(128)).Single().width);
 			Assert.Equal(129, TestLoop.AwaitAll(Anna.Photo.Load(129)).Single().width);
+			Assert.Null(Get<FacebookUserRepository>().GetUserInfo("bob").Photo);
 		}
 
 		static byte[] Served(string path) => File.ReadAllBytes(Path.Combine(ConnectServerApp.WebRoot, "static", path));

@@ -82,8 +82,9 @@ namespace Connect.MessengerNetwork.Helpers
                 ReceivedQuestionSinceMyLastResponse = false
             };
 
-            var result = 
-                addMessageCommand.Aggregate(initialStatus, (status, newMessage) => 
+            // The status is changed in place, so each change is notified by force.
+            var result = new ReactiveProperty<ConversationStatus>(initialStatus);
+            addMessageCommand.Scan(initialStatus, (status, newMessage) => 
                 {
                     if (newMessage.Sender == localUserInfo)
                     {
@@ -107,7 +108,7 @@ namespace Connect.MessengerNetwork.Helpers
                     }
                     
                 })
-                .ToReactiveProperty(initialStatus);
+                .Subscribe(result.SetValueAndForceNotify);
             
             markAllAsReadCommand.Subscribe(_ =>
             {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Connect.MessengerNetwork.Facebook.Models;
 using Connect.MessengerNetwork.Interfaces;
+using Connect.Utilities.ExtensionMethods.Reactive;
 using JetBrains.Annotations;
 using UniRx;
 using Zenject;
@@ -19,10 +20,13 @@ namespace Connect.MessengerNetwork.Facebook.Internal
 
         private readonly Dictionary<string, IUserInfo> _users = new Dictionary<string, IUserInfo>();
 
+        /// <summary>
+        /// Loads the users once the plugin is logged in; before that it lists none.
+        /// </summary>
         [Inject]
         private void LoadUsers()
         {
-            FacebookPlugin.GetUsers().Subscribe(result =>
+            FacebookPlugin.IsLoggedIn.WhereTrue().Then(_ => FacebookPlugin.GetUsers()).Subscribe(result =>
             {
                 foreach (var user in result.Users)
                     _users[user.UserId] = FacebookUserInfoBuilder.Build(user);
