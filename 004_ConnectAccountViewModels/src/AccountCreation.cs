@@ -169,10 +169,11 @@ namespace Connect.Account.ViewModels
                          .Return(Translator.tr("Startup.RegisterScreen.SubmitActivationCode"));
                         x.Case(Phase.RequestNewActivationCode)
                          .Return(activationCodeTimeout.Select(d => Translator.tr("Startup.RegisterScreen.RequestNewActivationCode") +
-                                                                   string.Format("({0}:{1})",
-                                                                                  d.Minutes, d.Seconds)));
+                                                                   string.Format("({0}:{1:00})",
+                                                                                  Math.Max(0, d.Minutes), Math.Max(0, d.Seconds))));
                     })
-                    .Subscribe(model.SubmitButton.Text);
+                    .Subscribe(model.SubmitButton.Text)
+                    .DisposeWith(model);
 
 
                 // Read once at build time, when the activation field is hidden, so this always
@@ -197,12 +198,13 @@ namespace Connect.Account.ViewModels
                              .Return(activationCodeTimeout.Select(d => d.Ticks < 0));
                         })
                 )
-                               .Subscribe(model.SubmitButton.IsEnabled);
+                               .Subscribe(model.SubmitButton.IsEnabled)
+                               .DisposeWith(model);
 
 
                 // The busy flag is set before the phase is read, so the submit button disables at
-                // once; it is cleared only when the chosen action emits, so an action that errors
-                // or never emits leaves the button disabled.
+                // once; it is cleared when the chosen action emits or fails, so an action that never
+                // emits leaves the button disabled.
                 model.SubmitButton.ClickCommand
                      .Do(_ => currentlyExecutingSubmitAction.Value = true)
                      .Select(_ => currentPhase.Value)
@@ -212,7 +214,7 @@ namespace Connect.Account.ViewModels
                          x.Case(Phase.SubmitActivationCode).Return(SubmitActivationCode(model));
                          x.Case(Phase.RequestNewActivationCode).Return(SubmitAccountDetails(model, activationCodeExpirationDate));
                      })
-                     .Subscribe(x => x.Subscribe(_ => currentlyExecutingSubmitAction.Value = false));
+                     .Subscribe(x => x.Subscribe(_ => currentlyExecutingSubmitAction.Value = false, _ => currentlyExecutingSubmitAction.Value = false));
 
 
                 if (AndroidPhonePlugin != null)

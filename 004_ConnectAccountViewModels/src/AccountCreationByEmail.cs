@@ -117,11 +117,11 @@ namespace Connect.Account.ViewModels
                     x.Case(Phase.SubmitAccountDetails).Return(Translator.tr("Startup.RegisterScreen.CreateAccount"));
                     x.Case(Phase.SubmitActivationCode).Return(Translator.tr("Startup.RegisterScreen.SubmitActivationCode"));
                     // The label carries a live countdown, for example 90 seconds left shows
-                    // "(1:30)". Seconds are not zero-padded, so 65 seconds shows "(1:5)".
+                    // "(1:30)" and 65 seconds "(1:05)"; an expired code shows "(0:00)".
                     x.Case(Phase.RequestNewActivationCode).Return(activationCodeTimeout
                         .Select(d => Translator.tr("Startup.RegisterScreen.RequestNewActivationCode") +
-                                     string.Format("({0}:{1})", d.Minutes, d.Seconds)));
-                }).Subscribe(model.SubmitButton.Text);
+                                     string.Format("({0}:{1:00})", Math.Max(0, d.Minutes), Math.Max(0, d.Seconds))));
+                }).Subscribe(model.SubmitButton.Text).DisposeWith(model);
                 // A one-time snapshot of the phase at build time, which is always the e-mail step
                 // here because the code field starts hidden; it does not follow later phase
                 // changes the way SubmitButton.Text does.
@@ -143,11 +143,12 @@ namespace Connect.Account.ViewModels
                             x.Case(Phase.RequestNewActivationCode).Return(activationCodeTimeout.Select(d => d.Ticks < 0));
                         })
                     )
-                    .Subscribe(model.SubmitButton.IsEnabled);
+                    .Subscribe(model.SubmitButton.IsEnabled)
+                    .DisposeWith(model);
 
                 // The phase is read at click time, so the action matches what the button showed
-                // when pressed. The flag is only cleared when the action emits; if it errors or
-                // completes without a value, the button stays disabled.
+                // when pressed. The flag is cleared when the action emits or fails; if it completes
+                // without a value, the button stays disabled.
                 model.SubmitButton.ClickCommand.Do(_ => currentlyExecutingSubmitAction.Value = true)
                     .Select(_ => currentPhase.Value)
                     .Switch<Phase, IObservable<Unit>>(x =>
@@ -156,7 +157,7 @@ namespace Connect.Account.ViewModels
                         x.Case(Phase.SubmitActivationCode).Return(SubmitActivationCode(model));
                         x.Case(Phase.RequestNewActivationCode).Return(SubmitAccountDetails(model, activationCodeExpirationDate));
                     })
-                    .Subscribe(action => action.Subscribe(_ => currentlyExecutingSubmitAction.Value = false));
+                    .Subscribe(action => action.Subscribe(_ => currentlyExecutingSubmitAction.Value = false, _ => currentlyExecutingSubmitAction.Value = false));
 
                 model.ErrorDescriptionLocalizedText = Translator.tr("Startup.RegisterScreen.ErrorReportDescription");
                 model.ErrorLinkButton = new FormElementButton();

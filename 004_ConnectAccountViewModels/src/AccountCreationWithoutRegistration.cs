@@ -151,7 +151,7 @@ namespace Connect.Account.ViewModels {
                         x.Case(Phase.SubmitAccountDetails).Return(SubmitAccountDetailsWithoutAccount(model));
                         x.Case(Phase.SubmitActivationCode).Return(SubmitActivationCodeWithoutAccount(model));
                     })
-                    .Subscribe(x => x.Subscribe(_ => currentlyExecutingSubmitAction.Value = false));              
+                    .Subscribe(x => x.Subscribe(_ => currentlyExecutingSubmitAction.Value = false, _ => currentlyExecutingSubmitAction.Value = false));              
 
                 //error informer
                 model.ErrorDescriptionLocalizedText = Translator.tr("Startup.RegisterScreen.ErrorReportDescription");
@@ -248,7 +248,7 @@ namespace Connect.Account.ViewModels {
                                     break;
                                 default:
                                     // Any other activation result throws inside the sequence,
-                                    // which ends it without clearing the busy flag.
+                                    // which ends it in an error.
                                     throw new ArgumentOutOfRangeException("result", result, null);
                             }
                         })

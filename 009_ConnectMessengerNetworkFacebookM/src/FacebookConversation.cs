@@ -186,14 +186,14 @@ namespace Connect.MessengerNetwork.Facebook.Models
 
                     System.Net.WebClient webClient = new System.Net.WebClient();
 
-                    // This download runs synchronously on the calling thread and throws if the
-                    // request fails, before anything is sent.
-                    byte[] imageBytes = webClient.DownloadData(webaddress);
+                    // This download runs on a worker thread and ends on the main thread; a failed one
+                    // sends nothing and shows the offline toast, as a failed send does.
+                    var imageBytes = Observable.Start(() => webClient.DownloadData(webaddress)).ObserveOnMainThread().DoOnTerminate(webClient.Dispose);
 
                     // The image bytes are sent inline as a base64 data URI in the image field.
-                    var jpg = "data:image/png;base64," + Convert.ToBase64String(imageBytes);
+                    var jpg = imageBytes.Select(bytes => "data:image/png;base64," + Convert.ToBase64String(bytes));
 
-                    FacebookPlugin.SendMessage(conversationId, "", jpg).DefaultIfEmpty(null).Subscribe(result =>
+                    jpg.ContinueWith(uri => FacebookPlugin.SendMessage(conversationId, "", uri)).CatchIgnore().DefaultIfEmpty(null).Subscribe(result =>
                     {
                         if (result != null)
                             loadMessages(1);

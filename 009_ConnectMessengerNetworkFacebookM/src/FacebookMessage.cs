@@ -71,8 +71,12 @@ namespace Connect.MessengerNetwork.Facebook.Models
                 // time.
                 var timeReachedServer = FacebookPlugin.SendMessage(conversationId, text, attachmentUri)
                     .Select(_ => new DateTime?(DateTime.UtcNow)).ToReactiveProperty();
+                // As for received messages, an image attachment takes precedence over the text.
+                IMessageContent content = string.IsNullOrEmpty(attachmentUri)
+                    ? (IMessageContent)new MessageContentText(text)
+                    : new MessageContentExternalImage(attachmentUri);
                 return new FacebookMessage(unixTimestamp, FacebookUserRepository.LocalUser,
-                    new MessageContentText(text), new ReactiveProperty<DateTime?>(DateTime.UtcNow),
+                    content, new ReactiveProperty<DateTime?>(DateTime.UtcNow),
                     timeReachedServer);
             }
         }

@@ -531,10 +531,12 @@ namespace Connect.Settings
             FindOnly360Videos = Init<bool>("FindOnly360Videos", false);
 
             
+            SavedYouTubeFavorites = Init<string>("SavedYouTubeFavorites", "");
             SavedYouTubeStatistic = Init<string>("SavedYouTubeStatistic", "");
 
             LastYouTubeSearch = Init<string>("LastYouTubeSearch", "360 degree national geogaphic");
             TimeBeforeCloseVideoControlPanelWhenMouseMovementStops = Init<float>("TimeBeforeCloseVideoControlPanelWhenMouseMovementStops", 6f);
+            TimeBeforeCloseVideoControlPanelWhenExitPanel = Init<float>("TimeBeforeCloseVideoControlPanelWhenExitPanel", 1f);
             UsersYouTubeFavorites = Init<string>("UsersYouTubeFavorites", "");
             OurYouTubeFavorites = Init<string>("OurYouTubeFavorites", "sPyAQQklc1s:0;");
 
@@ -609,7 +611,7 @@ namespace Connect.Settings
             SwitchingOnlyWithLongPress = Init<bool>("SwitchingOnlyWithLongPress", true);
             SwitchingWithClicksInsteadOfSwipes = Init<bool>("SwitchingWithClicksInsteadOfSwipes", true);
             SwitchingWithClicksOrSwipes = Init<bool>("SwitchingWithClicksOrSwipes", true);
-            SwitchingOnlyWithLongPress = Init<bool>("SwitchingOnlyWithLongPress", true);
+            OverwriteSwitchingWithLongPressSettings = Init<bool>("OverwriteSwitchingWithLongPressSettings", true);
 
             TextureSettings = Init<string>("TextureSettings", "");
 
@@ -671,7 +673,7 @@ namespace Connect.Settings
 
             WasLoggedInBefore = Init<bool>("WasLoggedInBefore", false);
 
-            NumberOfBugBotMessages = Init<float>("", 0f);
+            NumberOfBugBotMessages = Init<float>("NumberOfBugBotMessages", 0f);
 
             TargetSVPAtAppStart = Init<string>("TargetSVPAtAppStart", "letter");
 

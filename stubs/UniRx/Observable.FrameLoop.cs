@@ -42,6 +42,11 @@ namespace UniRx
 				? Rx.Return(operation)
 				: Rx.Select(Rx.Take(Rx.Where(MainThreadDispatcher.UpdateStream, _ => operation.isDone), 1), _ => operation));
 
+		/// <summary>
+		/// Hands the values, the error and the completion of source on in the frame loop.
+		/// </summary>
+		public static IObservable<T> ObserveOnMainThread<T>(this IObservable<T> source) => Rx.ObserveOn(source, MainThreadDispatcher.Scheduler);
+
 		public static IObservable<long> Timer(TimeSpan dueTime) => Rx.Timer(dueTime, MainThreadDispatcher.Scheduler);
 
 		public static IObservable<long> Timer(TimeSpan dueTime, TimeSpan period)

@@ -18,6 +18,11 @@ namespace UniRx
 
 		public static IObservable<T> Defer<T>(Func<IObservable<T>> observableFactory) => Rx.Defer(observableFactory);
 
+		/// <summary>
+		/// Runs function on a thread-pool thread at once; its result, or its error, then completion.
+		/// </summary>
+		public static IObservable<T> Start<T>(Func<T> function) => Rx.Start(function, System.Reactive.Concurrency.TaskPoolScheduler.Default);
+
 		public static IObservable<TResult> Select<T, TResult>(this IObservable<T> source, Func<T, TResult> selector)
 			=> Rx.Select(source, selector);
 

@@ -211,6 +211,25 @@ namespace Connect.Tests
 		}
 
 		[Fact]
+		public void SubmitWithoutServer_EnablesTheButtonAgain_OnEveryScreen()
+		{
+			var byPhone = OpenAccountCreation();
+			var (byEmail, without) = TestLoop.Run(() => (Injector.Resolve<AccountCreationByEmail.Builder>().Build(), Injector.Resolve<AccountCreationWithoutRegistration.Builder>().Build()));
+			TestLoop.Run(() => {
+				byPhone.PhoneNumber.Text.Value = NewNumber();
+				byEmail.EmailAddress.Text.Value = $"{Guid.NewGuid():N}@example.com";
+			});
+			ServerFixture.WithoutServer(() => {
+				foreach (var button in new[] { byPhone.SubmitButton, byEmail.SubmitButton, without.SubmitButtonWithoutRegistration }) {
+					TestLoop.Run(() => button.ClickCommand.Execute());
+					Assert.False(button.IsEnabled.Value);
+					TestLoop.PumpUntil(() => button.IsEnabled.Value);
+				}
+			});
+			Assert.False(byPhone.ActivationCode.IsVisible.Value || byEmail.ActivationCode.IsVisible.Value || without.ActivationCode.IsVisible.Value);
+		}
+
+		[Fact]
 		public void ByEmail_SubmitNeedsAddress_WrongCode_IssuedCodeActivates()
 		{
 			var vm = Click<AccountCreationByEmail>(OpenAccountCreation().SwitchRegistrationModeButton.ClickCommand);

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
+using System.Threading;
 using Connect.Configuration;
 using Connect.DependencyInjection;
 using Connect.Files;
@@ -81,17 +81,6 @@ namespace Connect.Tests
 
 		static T Read<T>(Func<DatabaseContext, T> read) => TestLoop.Await(Database.Read(read));
 
-		/// <summary>Runs the action with the client pointed at a port nobody listens on.</summary>
-		static void WithoutServer(Action action)
-		{
-			var listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			var deadPort = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
-			ServerFixture.PointClientAt(deadPort);
-			try { action(); } finally { ServerFixture.PointClientAt(Server.Port); }
-		}
-
 		[Fact]
 		public void GetURL_FromDatabaseWithoutServer_UnknownFromServerThenCached_MissingFails_EmptyRefused()
 		{
@@ -100,7 +89,7 @@ namespace Connect.Tests
 			var photo = Bytes(2000);
 			var known = files.AddFileWithoutUpload(Source("photo.jpg", photo).ToURL());
 			var copy = Storage.PersistentFilePath($"Files/{known}.jpg");
-			WithoutServer(() => Assert.Equal(copy.ToURL(), TestLoop.Await(files.GetURL(known))));
+			ServerFixture.WithoutServer(() => Assert.Equal(copy.ToURL(), TestLoop.Await(files.GetURL(known))));
 			Assert.Equal(photo, File.ReadAllBytes(copy));
 
 			var id = Guid.NewGuid();
@@ -112,7 +101,7 @@ namespace Connect.Tests
 			var record = Read(db => db.Files.Single(f => f.ID == id));
 			Assert.Equal("note.txt", record.FileName);
 			Assert.Equal(url, record.URL);
-			WithoutServer(() => Assert.Equal(url, TestLoop.Await(files.GetURL(id))));
+			ServerFixture.WithoutServer(() => Assert.Equal(url, TestLoop.Await(files.GetURL(id))));
 
 			Assert.ThrowsAny<Exception>(() => TestLoop.Await(files.GetURL(Guid.NewGuid())));
 			Assert.Throws<InvalidOperationException>(() => files.GetURL(Guid.Empty));
@@ -152,6 +141,19 @@ namespace Connect.Tests
 			Assert.Null(Server.State.FindFile(local));
 			Assert.Equal("local.txt", Read(db => db.Files.Single(f => f.ID == local)).FileName);
 			Assert.False(Read(db => db.FilesToUpload.Any(f => f.ID == local)));
+
+			// Two files added at once are uploaded one after the other, each once.
+			var uploads = 0;
+			using (var listener = new ActivityListener {
+				ShouldListenTo = source => source.Name == "System.Net.Http",
+				Sample = (ref ActivityCreationOptions<ActivityContext> _) => ActivitySamplingResult.AllData,
+				ActivityStopped = activity => { if ((activity.GetTagItem("url.full") as string)?.EndsWith("/api/File/UploadFile") == true) Interlocked.Increment(ref uploads); }
+			}) {
+				ActivitySource.AddActivityListener(listener);
+				var pair = TestLoop.Run(() => new[] { files.AddFileToUpload(Source("first.txt", Bytes(3000)).ToURL()), files.AddFileToUpload(Source("second.txt", Bytes(3100)).ToURL()) });
+				TestLoop.PumpUntil(() => pair.All(id => Server.State.FindFile(id) != null) && !Read(db => db.FilesToUpload.Any()));
+				Assert.Equal(2, uploads);
+			}
 		}
 
 		[Fact]

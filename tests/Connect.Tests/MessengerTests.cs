@@ -32,8 +32,9 @@ namespace Connect.Tests
 		static readonly ConnectServerApp Server = ServerFixture.Server;
 		static readonly string Static = GlobalConfiguration.Instance.ConnectServer.MakeURL("static/");
 		static readonly long Past = DateTime.UtcNow.AddDays(-10).ToUnixTimestamp();
-		// Asked before the device plugin is registered.
-		static readonly bool LoginWithoutPlugin = TestLoop.Await(new MultiMessengerPluginGateway(FacebookPlugin.NetworkID).TryLogin(Me, Password));
+		// Made before the device plugin is registered.
+		static readonly MultiMessengerPluginGateway WithoutPlugin = new MultiMessengerPluginGateway(FacebookPlugin.NetworkID);
+		static readonly bool LoginWithoutPlugin = TestLoop.Await(WithoutPlugin.TryLogin(Me, Password));
 		static readonly AndroidMultiMessengerPlugin Plugin = new AndroidMultiMessengerPlugin(FacebookPlugin.NetworkID, Me, Password);
 		static readonly FacebookPlugin Gateway;
 		static readonly IUserInfo Anna;
@@ -105,6 +106,7 @@ namespace Connect.Tests
 		public void Gateway_GoesThroughPlugin_ErrorsEndQuietlyLogged()
 		{
 			Assert.False(LoginWithoutPlugin);
+			Assert.Empty(TestLoop.AwaitAll(WithoutPlugin.GetMessages("c-gateway", 10)));
 			Assert.False(TestLoop.Await(Gateway.TryLogin(Me, "wrong")));
 			Plugin.AddConversation("c-gateway", "anna");
 			Plugin.AddMessage("c-gateway", Msg(0, "anna", "One", true));
@@ -183,6 +185,10 @@ namespace Connect.Tests
 			using (var log = new LogCapture()) {
 				Execute(gone.SendTextMessageCommand, () => log.Lines.Any(line => line.Text.StartsWith("Toast:")), "Hi");
 				Assert.Contains(log.Lines, line => line.Text == "Toast: " + Translator.tr("R.BugMaybeBecauseOffline"));
+				// A sticker the server does not have: nothing is sent.
+				var offline = "Toast: " + Translator.tr("R.CantDoThatWhenOffline");
+				Execute(c.SendSpecialPayloadCommand, () => log.Lines.Any(line => line.Text == offline), new ChatMessagePayloadSticker { AssetPath2D = "Sticker/Missing.png" });
+				Assert.Equal(5, Stored("c-send").Count);
 			}
 		}
 
@@ -205,6 +211,7 @@ namespace Connect.Tests
 			var sending = TestLoop.Run(() => builder.BuildAndSend("c-direct", "Direct", ""));
 			Assert.Null(sending.TimeReachedServer.Value);
 			TestLoop.PumpUntil(() => sending.TimeReachedServer.Value.HasValue);
+			Assert.IsType<MessageContentExternalImage>(TestLoop.Run(() => builder.BuildAndSend("c-direct", "", Static + "Sticker/Duck.png")).Content);
 
 			Assert.Equal("Anna", Anna.UserName.Value);
 			Assert.Equal(new KeyValuePair<string, string>("City", "Berlin"), Anna.Properties.Single());

@@ -1,4 +1,6 @@
 using System;
+using System.Net;
+using System.Net.Sockets;
 using Connect.Configuration;
 using ConnectServer;
 
@@ -28,6 +30,17 @@ namespace Connect.Tests
 			config.Protocol.Set("http");
 			config.URL.Set("127.0.0.1");
 			config.Port.Set(port.ToString());
+		}
+
+		/// <summary>Runs the action with the client pointed at a port nobody listens on.</summary>
+		public static void WithoutServer(Action action)
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			var deadPort = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			PointClientAt(deadPort);
+			try { action(); } finally { PointClientAt(Server.Port); }
 		}
 	}
 }

@@ -57,6 +57,8 @@ namespace Connect.Tests
 		{
 			var settings = Loaded(Injector.Resolve<AppSettings>());
 			var old = (settings.DownloadOnlyWithWIFI.Value, settings.TimeScale.Value, settings.CommandMute1.Value, settings.LastOnline.Value, settings.LoadLevelHome.Value);
+			var oldVideo = (settings.SavedYouTubeFavorites.Value, settings.TimeBeforeCloseVideoControlPanelWhenExitPanel.Value, settings.OverwriteSwitchingWithLongPressSettings.Value);
+			var favorites = Guid.NewGuid().ToString("N") + ":0;";
 			var wifi = !old.Item1;
 			var timeScale = old.Item2 + 0.25f;
 			var key = old.Item3 == KeyCode.F4 ? KeyCode.End : KeyCode.F4;
@@ -68,6 +70,9 @@ namespace Connect.Tests
 				settings.CommandMute1.Value = key;
 				settings.LastOnline.Value = lastOnline;
 				settings.LoadLevelHome.Value = home;
+				settings.SavedYouTubeFavorites.Value = favorites;
+				settings.TimeBeforeCloseVideoControlPanelWhenExitPanel.Value = oldVideo.Item2 + 1;
+				settings.OverwriteSwitchingWithLongPressSettings.Value = !oldVideo.Item3;
 
 				var again = Loaded(new AppSettings());
 				Assert.Equal(wifi, again.DownloadOnlyWithWIFI.Value);
@@ -75,10 +80,12 @@ namespace Connect.Tests
 				Assert.Equal(key, again.CommandMute1.Value);
 				Assert.Equal(lastOnline, again.LastOnline.Value);
 				Assert.Equal(home, again.LoadLevelHome.Value);
+				Assert.Equal((favorites, oldVideo.Item2 + 1, !oldVideo.Item3), (again.SavedYouTubeFavorites.Value, again.TimeBeforeCloseVideoControlPanelWhenExitPanel.Value, again.OverwriteSwitchingWithLongPressSettings.Value));
 				// The stored key is the old one, not the property name.
 				Assert.Equal(wifi.ToString(), Stored("PatchOnlyWithWiFi"));
 			} finally {
 				(settings.DownloadOnlyWithWIFI.Value, settings.TimeScale.Value, settings.CommandMute1.Value, settings.LastOnline.Value, settings.LoadLevelHome.Value) = old;
+				(settings.SavedYouTubeFavorites.Value, settings.TimeBeforeCloseVideoControlPanelWhenExitPanel.Value, settings.OverwriteSwitchingWithLongPressSettings.Value) = oldVideo;
 			}
 
 			// A value set before the stored ones are read is not written.

@@ -92,7 +92,7 @@ namespace Connect.Tests
 		}
 
 		[Fact]
-		public void UpdateScreen_WaitsForWifi_FollowsTheDownload_BacksUpInstalls_CancelSuspends_FailedDownloadInstallsNothing()
+		public void UpdateScreen_WaitsForWifi_FollowsTheDownload_BacksUpInstalls_CancelSuspendsAndStopsTheDownload_FailedDownloadInstallsNothing()
 		{
 			var settings = TestLoop.Run(Injector.Resolve<AppSettings>);
 			TestLoop.PumpUntil(() => settings.SettingsAreLoaded.Value);
@@ -113,7 +113,8 @@ namespace Connect.Tests
 				TestLoop.PumpUntil(() => !NetworkStatus.HasWIFI.Value);
 
 				var builder = Resolve<object>("Connect.AutoUpdater.ViewModels.UpdateInProgress+Builder");
-				var screen = TestLoop.Run(() => (UpdateInProgress)builder.GetType().GetMethod("Build").Invoke(builder, null));
+				UpdateInProgress Build() => TestLoop.Run(() => (UpdateInProgress)builder.GetType().GetMethod("Build").Invoke(builder, null));
+				var screen = Build();
 				var shown = new List<(string Text, float Progress)>();
 				TestLoop.Run(() => screen.StatusText.Subscribe(text => shown.Add((text, screen.ProgressBar.Value.Value))));
 
@@ -136,11 +137,29 @@ namespace Connect.Tests
 				TestLoop.Run(() => screen.CancelCommand.Execute());
 				Assert.Equal(UpdateType.Background, updates.Last());
 
+				// Cancelled before Wi-Fi came: that download never runs; one started beside it installs alone.
+				Application.internetReachability = NetworkReachability.ReachableViaCarrierDataNetwork;
+				TestLoop.PumpUntil(() => !NetworkStatus.HasWIFI.Value);
+				using (var log = new LogCapture()) {
+					var cancelled = Build();
+					var cancelledShown = new List<string>();
+					TestLoop.Run(() => {
+						cancelled.StatusText.Subscribe(cancelledShown.Add);
+						cancelled.CancelCommand.Execute();
+					});
+					Build();
+					Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+					TestLoop.PumpUntil(() => log.Lines.Any(l => l.Text.StartsWith("Install APK")));
+					Assert.Empty(cancelledShown);
+					Assert.Single(log.Lines, l => l.Text.StartsWith("Install APK"));
+					Assert.DoesNotContain(log.Lines, l => l.Level == LogLevel.Error);
+				}
+
 				File.Delete(UpdaterPath("previousVersion"));
 				File.Move(served, served + ".away");
 				try {
 					using (var log = new LogCapture()) {
-						TestLoop.Run(() => builder.GetType().GetMethod("Build").Invoke(builder, null));
+						Build();
 						TestLoop.PumpUntil(() => log.Lines.Any(l => l.Level == LogLevel.Error));
 						Assert.DoesNotContain(log.Lines, l => l.Text.StartsWith("Install APK"));
 					}

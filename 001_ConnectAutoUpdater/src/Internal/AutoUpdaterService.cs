@@ -62,7 +62,7 @@ namespace Connect.AutoUpdater.Internal
             File.Delete(UpdateAPKFilePath);
         }
 
-        public IObservable<Progress> DownloadUpdate()
+        public ReactiveProperty<Progress> DownloadUpdate()
         {
             var p =
                 GlobalConfiguration.Instance.ConnectServer.MakeURL($"static/{Context.BuildConfiguration.AppName}.apk");

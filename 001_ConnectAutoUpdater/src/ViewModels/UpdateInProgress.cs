@@ -28,15 +28,21 @@ namespace Connect.AutoUpdater.ViewModels
 
             public UpdateInProgress Build()
             {
-                var progress = AutoUpdaterService.DownloadUpdate().ToReactiveProperty();
+                var download = AutoUpdaterService.DownloadUpdate();
+                var progress = download.ToReactiveProperty();
                 var statusText = progress.Select(p => $"Downloading Update... {progress}");
 
                 var progressBarValue =
                     new FormElementProgressBar(
                         progress.Select(p => p.NormalizedProgress).ToReactiveProperty());
 
+                // Cancelling stops the download, so nothing is installed.
                 return new UpdateInProgress(statusText, progressBarValue,
-                    Command.Create(AutoUpdaterService.Suspend));
+                    Command.Create(() =>
+                    {
+                        download.Dispose();
+                        AutoUpdaterService.Suspend();
+                    }));
             }
         }
     }

@@ -232,7 +232,11 @@ internal class Download
 				return DownloadError.First(error => error == null)
 					.ContinueWith(() => DownloadSingleFile(paths));
 			})
-			.DoOnTerminate(() => downloadOp.Dispose());
+			.DoOnTerminate(() =>
+			{
+				downloadOp.Dispose();
+				req.Dispose();
+			});
 	}
 
 	private void DeleteOutstandingTempFiles()

@@ -24,6 +24,12 @@ internal class FileRepository
 {
 	private readonly ReactiveCache<Guid, File> _fileCache = new ReactiveCache<Guid, File>(TimeSpan.Zero);
 
+	/// <summary>
+	/// True from reading the next queued file until its upload ends; a second chain started meanwhile
+	/// would upload the same file again.
+	/// </summary>
+	private bool _isUploading;
+
 	[Inject]
 	private FileWebService FileWebService;
 
@@ -77,13 +83,19 @@ internal class FileRepository
 	private void UploadNextFile()
 	{
 		// Uploads stop while offline and resume through the reachability subscription in Init.
-		if (!NetworkStatus.IsServerReachable.Value) return;
+		if (!NetworkStatus.IsServerReachable.Value || _isUploading) return;
+		_isUploading = true;
 
 		// Uploads run one at a time; each success starts the next until FilesToUpload is empty.
 		Database.Read(db => db.FilesToUpload.FirstOrDefault())
+			.Do(entity => _isUploading = entity != null)
 			.WhereNotNull()
 			.Then(UploadSingleFile)
-			.Subscribe(_ => UploadNextFile());
+			.Subscribe(_ =>
+			{
+				_isUploading = false;
+				UploadNextFile();
+			}, _ => _isUploading = false);
 	}
 
 	private IObservable<Unit> UploadSingleFile(FileToUpload entity)

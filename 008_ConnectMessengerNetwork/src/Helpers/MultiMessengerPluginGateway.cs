@@ -37,10 +37,10 @@ namespace Connect.MessengerNetwork.Helpers
             return loginRequest.Select(_ => true).Catch((Exception ex) => false.YieldObservable());
         }
         
-        public IObservable<GetUsersResult> GetUsers() => Wrap(_plugin.GetUsers(_networkId, new GetUsersParams()));
+        public IObservable<GetUsersResult> GetUsers() => Wrap(_plugin?.GetUsers(_networkId, new GetUsersParams()));
 
         public IObservable<GetConversationsResult> GetConversations(int offset, int limit) => 
-            Wrap(_plugin.GetConversations(_networkId, 
+            Wrap(_plugin?.GetConversations(_networkId, 
                 new GetConversationsParams {Offset = offset, Limit = limit}));
         
         public IObservable<GetMessagesResult> GetMessages(string conversationId, int num, DateTime? untilTime = null)
@@ -57,19 +57,23 @@ namespace Connect.MessengerNetwork.Helpers
                 request.UntilUnixTimestamp = untilTime.Value.ToUnixTimestamp();
             }
 
-            return Wrap(_plugin.GetMessages(_networkId, request));
+            return Wrap(_plugin?.GetMessages(_networkId, request));
         }
 
         public IObservable<SendMessageResult> SendMessage(string conversationId, string text, string attachmentUri) => 
-            Wrap(_plugin.SendMessage(_networkId,
+            Wrap(_plugin?.SendMessage(_networkId,
                 new SendMessageParams{ConversationId = conversationId, Body = text, AttachmentUri = attachmentUri}));
 
         public IObservable<MarkAllAsReadResult> MarkAllAsRead(string conversationId) => 
-            Wrap(_plugin.MarkAllAsRead(_networkId, 
+            Wrap(_plugin?.MarkAllAsRead(_networkId, 
                 new MarkAllAsReadParams{ConversationId = conversationId}));
         
-        private IObservable<T> Wrap<T>(IObservable<T> observable)
+        private IObservable<T> Wrap<T>([CanBeNull] IObservable<T> observable)
         {
+            // Without a plugin, a call ends without a value, as a failed one does.
+            if (observable == null)
+                return Observable.Empty<T>();
+
             return observable.CatchIgnore((Exception ex) =>
             {
                 Log.Error("Error in MultiMessengerPlugin: {ex}", ex);

@@ -460,9 +460,9 @@ namespace Connect.ScreenSpace.ViewModels
 				{
 					// The recommendation text depends only on whether planar reflections are off,
 					// not on whether that differs from the recommended value.
-					planarReflectionsRecommendation.Value = Translator.tr(!AppSettings.UsePlanarReflections.Value
+					planarReflectionsRecommendation.Value = !AppSettings.UsePlanarReflections.Value
 						? Translator.tr(AppSettings.RecommendedUsePlanarReflections.Value ? "Global.Yes" : "Global.No")
-						: string.Empty);
+						: string.Empty;
 					// The icon appears only when planar reflections are on against an off
 					// recommendation.
 					if (AppSettings.UsePlanarReflections.Value && !AppSettings.RecommendedUsePlanarReflections.Value) isPlanarReflectionIconVisible.Value = true;
