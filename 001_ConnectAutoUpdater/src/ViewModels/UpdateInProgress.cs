@@ -28,8 +28,7 @@ namespace Connect.AutoUpdater.ViewModels
 
             public UpdateInProgress Build()
             {
-                var download = AutoUpdaterService.DownloadUpdate();
-                var progress = download.ToReactiveProperty();
+                var progress = AutoUpdaterService.DownloadUpdate();
                 var statusText = progress.Select(p => $"Downloading Update... {progress}");
 
                 var progressBarValue =
@@ -40,7 +39,7 @@ namespace Connect.AutoUpdater.ViewModels
                 return new UpdateInProgress(statusText, progressBarValue,
                     Command.Create(() =>
                     {
-                        download.Dispose();
+                        progress.Dispose();
                         AutoUpdaterService.Suspend();
                     }));
             }
