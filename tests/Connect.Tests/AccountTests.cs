@@ -32,6 +32,8 @@ namespace Connect.Tests
 			StartupFixture.Start();
 			stack = TestLoop.Run(Injector.Resolve<ScreenSpaceViewStack>);
 			settings = TestLoop.Run(Injector.Resolve<AppSettings>);
+			// Once loaded, the stack shows the first query; loading a screen before that would be replaced by it.
+			TestLoop.PumpUntil(() => settings.SettingsAreLoaded.Value);
 		}
 
 		ViewModel Current => stack.CurrentViewModel.Value;
@@ -67,7 +69,6 @@ namespace Connect.Tests
 		[Fact]
 		public void StartPage_ShownOnceLoadingCompletes_CreateOpensAccountCreation_LoginCannotExecute()
 		{
-			TestLoop.PumpUntil(() => settings.SettingsAreLoaded.Value);
 			TestLoop.Run(() => {
 				settings.WasLoggedInBefore.Value = false;
 				Start();
