@@ -47,12 +47,12 @@ namespace Connect.Clock {
 		/// 11.0 gives 1.0.
 		/// </summary>
 		public static IReadOnlyReactiveProperty<TimeOfDay> Scaled { get; } = Current
-            .Select(tod => { float newHour = (tod.Hour * _scale + _offset) % 24f; return new TimeOfDay(newHour); })
+            .Select(tod => new TimeOfDay((tod.Hour * _scale + _offset) % 24f))
             .ToReactiveProperty(new TimeOfDay((((new TimeOfDay (DateTime.Now)).Hour * _scale + _offset) % 24f)));
 
 
 
-        public static float ResponseCurrentHour() {
+        public static float CurrentScaledHour() {
 
 			return Scaled.Value.Hour;
 		}

@@ -21,17 +21,17 @@ namespace Connect.Clock {
             SetAbsoluteTime(hour, true);
 
         }
-		public void SetAbsoluteTime(float hour, bool saveChangings) {
+		public void SetAbsoluteTime(float hour, bool saveChanges) {
 
 			// Offset is chosen so the real hour times the current scale plus the offset lands on
 			// the requested hour.
 			float currentHour = TimeOfDay.Current.Value.Hour * TimeOfDay._scale;
 			// A negative difference wraps into 0..24, so asking for 2 at real 21 gives offset 5.
-			TimeOfDay._offset = ClampTo24HValue(hour - currentHour);
+			TimeOfDay._offset = WrapTo24Hours(hour - currentHour);
 
             // The overloads without a flag always save; startup and first-launch paths pass false
             // so their values are not stored.
-            if (saveChangings) _AppSettings.WeatherDeviceManualTimeOverride.Value = hour;
+            if (saveChanges) _AppSettings.WeatherDeviceManualTimeOverride.Value = hour;
         }
 
 		public void SetTimeScale(float scale)
@@ -39,16 +39,16 @@ namespace Connect.Clock {
             SetTimeScale(scale, true);
         }
 
-        public void SetTimeScale(float scale, bool saveChangings) {
+        public void SetTimeScale(float scale, bool saveChanges) {
 
 			// Offset must be computed with the new scale before _scale changes, so the shown hour
 			// stays continuous across the speed change.
-			TimeOfDay._offset = ClampTo24HValue (TimeOfDay.Scaled.Value.Hour - TimeOfDay.Current.Value.Hour * scale);
+			TimeOfDay._offset = WrapTo24Hours (TimeOfDay.Scaled.Value.Hour - TimeOfDay.Current.Value.Hour * scale);
 			TimeOfDay._scale = scale;
 
             _scale.Value = scale;
 
-            if (saveChangings)
+            if (saveChanges)
             {
                 _AppSettings.TimeScale.Value = scale;
             }
@@ -57,7 +57,7 @@ namespace Connect.Clock {
 		/// <summary>
 		/// Result is in [0, 24): -3 becomes 21, 25 becomes 1.
 		/// </summary>
-		public static float ClampTo24HValue (float hourValue) {
+		public static float WrapTo24Hours (float hourValue) {
 			float r = hourValue % 24f;
 			return r < 0 ? r + 24f : r;
 		}
@@ -70,20 +70,20 @@ namespace Connect.Clock {
             {
                 FirstAppStartCheckTimeOfDayAndChangeSpeed();
 
-                if (TimeOfDay.ResponseCurrentHour() > 4f && TimeOfDay.ResponseCurrentHour() <= 6f)
+                if (TimeOfDay.CurrentScaledHour() > 4f && TimeOfDay.CurrentScaledHour() <= 6f)
                 {
                     SetTimeScale(20f, false);
                 }
 
-                if (TimeOfDay.ResponseCurrentHour() > 6f && TimeOfDay.ResponseCurrentHour() <= 8f)
+                if (TimeOfDay.CurrentScaledHour() > 6f && TimeOfDay.CurrentScaledHour() <= 8f)
                 {
                     SetTimeScale(150f, false);
                 }
-                else if (TimeOfDay.ResponseCurrentHour() > 8f && TimeOfDay.ResponseCurrentHour() <= 11f)
+                else if (TimeOfDay.CurrentScaledHour() > 8f && TimeOfDay.CurrentScaledHour() <= 11f)
                 {
                     SetTimeScale(350f, false);
                 }
-                else if (TimeOfDay.ResponseCurrentHour() > 11f || TimeOfDay.ResponseCurrentHour() <= 4f)
+                else if (TimeOfDay.CurrentScaledHour() > 11f || TimeOfDay.CurrentScaledHour() <= 4f)
                 {
                     SetTimeScale(5f, false);
                 }

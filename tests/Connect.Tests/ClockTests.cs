@@ -170,8 +170,8 @@ namespace Connect.Tests
 				Assert.Equal(0.5f, settings.TimeScale.Value);
 				Assert.Equal(2.5f, settings.WeatherDeviceManualTimeOverride.Value);
 
-				Assert.Equal(21f, TimeState.ClampTo24HValue(-3f));
-				Assert.Equal(1f, TimeState.ClampTo24HValue(25f));
+				Assert.Equal(21f, TimeState.WrapTo24Hours(-3f));
+				Assert.Equal(1f, TimeState.WrapTo24Hours(25f));
 
 				// At 360x an hour passes in 10 real seconds: the shown hour runs past midnight.
 				var real = 0f;
@@ -182,7 +182,7 @@ namespace Connect.Tests
 				});
 				NextTick();
 				TestLoop.PumpUntil(() => Shown < 12f);
-				Near(TimeState.ClampTo24HValue(23.95f + (TimeOfDay.Current.Value.Hour - real) * 360f), Shown);
+				Near(TimeState.WrapTo24Hours(23.95f + (TimeOfDay.Current.Value.Hour - real) * 360f), Shown);
 			});
 		}
 
