@@ -12,7 +12,6 @@ using Connect.Utilities.ExtensionMethods.Reactive;
 using Connect.UnityBridge;
 using UniRx;
 using Zenject;
-using File = System.IO.File;
 using static Connect.Networking.FileDownload;
 using System;
 
@@ -64,7 +63,7 @@ namespace Connect.AutoUpdater.Internal
 
         public ReactiveProperty<Progress> DownloadUpdate()
         {
-            var p =
+            var url =
                 GlobalConfiguration.Instance.ConnectServer.MakeURL($"static/{Context.BuildConfiguration.AppName}.apk");
 
             var canDownload = NetworkStatus.HasWIFI
@@ -76,7 +75,7 @@ namespace Connect.AutoUpdater.Internal
                         return false;
                     }).ToReactiveProperty();
 
-            return FileDownload.Start(p, UpdateAPKFilePath, canDownload)
+            return FileDownload.Start(url, UpdateAPKFilePath, canDownload)
                 .DoOnCompleted(() =>
                 {
                     PreUpdate();

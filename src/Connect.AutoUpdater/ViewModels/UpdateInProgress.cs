@@ -29,14 +29,14 @@ namespace Connect.AutoUpdater.ViewModels
             public UpdateInProgress Build()
             {
                 var progress = AutoUpdaterService.DownloadUpdate();
-                var statusText = progress.Select(p => $"Downloading Update... {progress}");
+                var statusText = progress.Select(p => $"Downloading Update... {p}");
 
-                var progressBarValue =
+                var progressBar =
                     new FormElementProgressBar(
                         progress.Select(p => p.NormalizedProgress).ToReactiveProperty());
 
                 // Cancelling stops the download, so nothing is installed.
-                return new UpdateInProgress(statusText, progressBarValue,
+                return new UpdateInProgress(statusText, progressBar,
                     Command.Create(() =>
                     {
                         progress.Dispose();
