@@ -241,7 +241,7 @@ namespace Connect.Account.ViewModels
             private IObservable<Unit> SubmitActivationCode(AccountCreationByEmail model)
             {
                 // Takes the current code once, so later typing does not send the activation again.
-                return Observable.Take(model.ActivationCode.Text, 1)
+                return model.ActivationCode.Text.Take(1)
                     .ContinueWith(SessionWebService.ActivateSession)
                     .Do(result =>
                     {

@@ -262,8 +262,7 @@ namespace Connect.Account.ViewModels {
             private String GetRandomFakePhoneNumber() {
                 // The random part is appended as a double converted to text, so its length and
                 // format vary between calls.
-                String FakePhoneNumber = "+93555559376" + "13" + Utilities.Random.Double(1, 999999999999999);
-                return FakePhoneNumber;
+                return "+93555559376" + "13" + Utilities.Random.Double(1, 999999999999999);
             }
         }
 

@@ -33,8 +33,7 @@ namespace Connect.Account.ViewModels
             {
                 // Returns the model with no members set up; StatusMessage, inputs and button are
                 // all null.
-                Login model = new Login();   
-                return model;
+                return new Login();
             }           
         }
 
