@@ -365,7 +365,7 @@ namespace Connect.ScreenSpace.ViewModels
 			}
 			static FormElementDropdown LogLevelSetting()
 			{
-				var logLevels = EnumUtils.AsArray<LogLevel>().ToArray();
+				var logLevels = EnumUtils.AsArray<LogLevel>();
 				// The initial selection is the log level currently active, not a stored one.
 				var selectedIndex = logLevels.FindIndex(ll => ll == Log.MinimumLogLevel);
 				FormElementDropdown logLevelOptions = new FormElementDropdown(logLevels.Select(ll => ll.ToString()).ToArray(), selectedIndex);

@@ -12,7 +12,7 @@ using Connect.Utilities;
 using Connect.Utilities.ExtensionMethods.Reactive;
 using UniRx;
 using UnityEngine;
-using AssetLoaderService = Connect.AssetLoader.IAssetLoaderService;
+using Connect.AssetLoader;
 using Inject = Zenject.InjectAttribute;
 using GameObject = UnityEngine.GameObject;
 using System.Linq;
@@ -55,7 +55,7 @@ namespace Connect.ScreenSpace.ViewModels {
 
         internal class Builder {
             [Inject] ILoadLevelAssetBundleProvider LoadLevelAssetBundleProvider;
-            [Inject] AssetLoaderService AssetLoaderService;
+            [Inject] IAssetLoaderService AssetLoaderService;
             [Inject] ScreenSpaceViewStack ScreenSpaceViewStack;
             [Inject] LoadingOptions.Builder LoadingOptionsBuilder;
             [Inject] AppSettings appSettings;
@@ -79,7 +79,7 @@ namespace Connect.ScreenSpace.ViewModels {
                     .ToReactiveProperty(false);
 
                 return new LoadingScreen(
-                    AddOpenOptionsCommand(),
+                    CreateOpenOptionsCommand(),
                     LoadBackground(),
                     CreateProgressText(downloadFailed, checkForDownloads, isDownloading, downloadProgress),
                     new FormElementProgressBar(),
@@ -133,7 +133,7 @@ namespace Connect.ScreenSpace.ViewModels {
             /// The options screen is pushed before the flag is stored, so the background and
             /// overlay choice will differ on the next build, not on this one.
             /// </summary>
-            private ReactiveCommand AddOpenOptionsCommand () => Command.Create(() => {
+            private ReactiveCommand CreateOpenOptionsCommand () => Command.Create(() => {
                 ScreenSpaceViewStack.Load(LoadingOptionsBuilder.Build());
                 Singleton<GlobalConfiguration>.Instance.HasEverOpenedLoadingOptions.Set(true);
             });
@@ -143,7 +143,7 @@ namespace Connect.ScreenSpace.ViewModels {
             /// text is shown, otherwise the level-loading text. A missing settings object or
             /// counter falls back to the first-failure message.
             /// </summary>
-            private string BuildProgressText(bool fail, bool check, bool downloading, string dpt, string lpt) {
+            private string BuildProgressText(bool fail, bool check, bool downloading, string downloadProgressText, string loadingProgressText) {
                 if (fail) {
                     if (appSettings != null && appSettings.PatchingFailedBefore != null) {
                         if (appSettings.PatchingFailedBefore.Value < 2)
@@ -156,9 +156,9 @@ namespace Connect.ScreenSpace.ViewModels {
                     return Translator.tr("R.FailedToDownloadAssets");
                 }
                 if (check || downloading) {
-                    return dpt;
+                    return downloadProgressText;
                 }
-                return lpt;
+                return loadingProgressText;
             }
             
             /// <summary>
@@ -176,7 +176,7 @@ namespace Connect.ScreenSpace.ViewModels {
                 : Translator.rtr ("Startup.SettingsEscButton");
 
             internal IReadOnlyReactiveProperty<string> CreateProgressText(ReactiveProperty<bool> downloadFailed, ReactiveProperty<bool> checkForDownloads, ReactiveProperty<bool> isDownloading, IObservable<DownloadProgress> downloadProgress) {
-                var dpt = downloadProgress
+                var downloadProgressText = downloadProgress
                     .Select(p => {
                         switch (p.DownloadError) {
                             // Each error state maps to a waiting message; a null error means the
@@ -200,14 +200,14 @@ namespace Connect.ScreenSpace.ViewModels {
                 // If no translation exists for the prefab key, the translator returns the key
                 // itself, which starts with "Loading."; in that case the generic message is used
                 // with the prefab name as an argument.
-                var lpt = LoadLevelAssetBundleProvider.LoadingProgress
-                    .Select(p => Translator.tr("Loading." + p.NextPrefabToLoad).ToString().StartsWith("Loading.", StringComparison.Ordinal) ? Translator.tr("R.Loading", p.NextPrefabToLoad) : Translator.tr("Loading." + p.NextPrefabToLoad))
+                var loadingProgressText = LoadLevelAssetBundleProvider.LoadingProgress
+                    .Select(p => Translator.tr("Loading." + p.NextPrefabToLoad).StartsWith("Loading.", StringComparison.Ordinal) ? Translator.tr("R.Loading", p.NextPrefabToLoad) : Translator.tr("Loading." + p.NextPrefabToLoad))
                     .ToReactiveProperty("");
 
                 // Every input starts with a value, either as a property or through
                 // ToReactiveProperty(""), so CombineLatest can emit before a download reports
                 // progress.
-                return downloadFailed.CombineLatest(checkForDownloads, isDownloading, dpt, lpt, BuildProgressText)
+                return downloadFailed.CombineLatest(checkForDownloads, isDownloading, downloadProgressText, loadingProgressText, BuildProgressText)
                     .ToReactiveProperty("");
             }
 

@@ -36,11 +36,10 @@ namespace Connect.ScreenSpace.ViewModels {
         public class Builder {
             [Inject] ScreenSpaceViewStack ScreenSpaceViewStack;
             
-            public Memo2Buttons Build (string title, ReactiveCommand questioMarkCommand, ReactiveCommand firstButtonCommand, string firstButtonText, string firstButtonSprite, ReactiveCommand secondButtonCommand, string secondButtonText, string secondButtonSprite) {
+            public Memo2Buttons Build (string title, ReactiveCommand questionMarkCommand, ReactiveCommand firstButtonCommand, string firstButtonText, string firstButtonSprite, ReactiveCommand secondButtonCommand, string secondButtonText, string secondButtonSprite) {
                 // Closing always clears the whole view stack, not only this dialog, so any screens
                 // under it are removed as well.
-                var vm = new Memo2Buttons(title, questioMarkCommand, Command.Create(ScreenSpaceViewStack.Clear), firstButtonCommand, firstButtonText, firstButtonSprite, secondButtonCommand, secondButtonText, secondButtonSprite);
-                return vm;
+                return new Memo2Buttons(title, questionMarkCommand, Command.Create(ScreenSpaceViewStack.Clear), firstButtonCommand, firstButtonText, firstButtonSprite, secondButtonCommand, secondButtonText, secondButtonSprite);
             }
         }
     }
