@@ -30,9 +30,9 @@ namespace Connect.Settings
             public LoadLevelLoadType enableLoadLevelHome;
         }
 
-        public void DebugViaAppSettings(string x)
+        public void DebugViaAppSettings(string message)
         {
-            Debug.LogWarning(x);
+            Debug.LogWarning(message);
         }
 
         public ReactiveProperty<bool> UserSwitchedToPCVR { get; private set; }

@@ -39,7 +39,7 @@ namespace Connect.Notebook.ViewModels
 			private NotebookTutorial.Builder NotebookTutorialBuilder;
 
 			[Inject]
-			private MediaGallery.IMediaGalleryService MediaGalleryService;
+			private IMediaGalleryService MediaGalleryService;
 
 			public InactiveNotebook Build()
 			{
@@ -76,9 +76,7 @@ namespace Connect.Notebook.ViewModels
 					// so the user can change it again.
 					MediaGalleryService.SelectSingleImage().Subscribe(NotebookBackground.UpdateFromFile);
 				});
-				IReadOnlyReactiveProperty<Texture2D> backgroundTexture = NotebookBackground.Texture;
-
-				return new InactiveNotebook(startNotebookCommand, backgroundTexture, backgroundImageCommand);
+				return new InactiveNotebook(startNotebookCommand, NotebookBackground.Texture, backgroundImageCommand);
 			}
 		}
 	}
