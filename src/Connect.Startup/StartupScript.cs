@@ -70,10 +70,10 @@ namespace Connect.Startup
 			TLSHelper.SetupCertificatePinning();
 
 			{
-				var fp = Injector.Resolve<IFirebaseProvider>();
+				var firebaseProvider = Injector.Resolve<IFirebaseProvider>();
 				var sessionWebService = Injector.Resolve<SessionWebService>();
 				// Every token the provider reports is sent to the session web service.
-				fp.OnTokenReceived.Then(s => sessionWebService.RefreshFirebaseToken(s)).Subscribe();
+				firebaseProvider.OnTokenReceived.Then(s => sessionWebService.RefreshFirebaseToken(s)).Subscribe();
 			}
 
 			// Desktop keeps running when unfocused; mobile does not.
@@ -175,15 +175,15 @@ namespace Connect.Startup
 					return new System.Collections.Generic.List<JsonProperty>();
 				}
 
-				var l = base.CreateProperties(type, memberSerialization);
+				var properties = base.CreateProperties(type, memberSerialization);
 
 				// Drops Content from any type named FileDTO, whatever its namespace, so file
 				// bodies stay out of the JSON.
 				if (type.Name == "FileDTO") {
-					l = l.Where(x => x.PropertyName != "Content").ToList();
+					properties = properties.Where(x => x.PropertyName != "Content").ToList();
 				}
 
-				return l;
+				return properties;
 			}
 		}
 	}

@@ -9,10 +9,11 @@ using Connect.Utilities.ExtensionMethods.Reactive;
 using Connect.Utilities.Types;
 using UniRx;
 using UnityEngine;
+using Zenject;
 
 namespace Connect.Startup.ViewModels
 {
-	public class OptionalModuleLoadingQueryFormEelemnts
+	public class OptionalModuleLoadingQueryFormElements
 	{
 		public class ButtonFormElement
 		{
@@ -32,23 +33,23 @@ namespace Connect.Startup.ViewModels
 	/// </summary>
 	public class OptionalModuleLoadingQuery : ViewModel
 	{
-		public OptionalModuleLoadingQuery(IObservable<Texture2D> backgrounTexture, OptionalModuleLoadingQueryFormEelemnts.ButtonFormElement yesButton, OptionalModuleLoadingQueryFormEelemnts.ButtonFormElement noButton, string descriptionLocalizedText)
+		public OptionalModuleLoadingQuery(IObservable<Texture2D> backgroundTexture, OptionalModuleLoadingQueryFormElements.ButtonFormElement yesButton, OptionalModuleLoadingQueryFormElements.ButtonFormElement noButton, string descriptionLocalizedText)
 		{
-			BackgroundTexture = backgrounTexture;
+			BackgroundTexture = backgroundTexture;
 			YesButton = yesButton;
 			NoButton = noButton;
 			DescriptionLocalizedText = descriptionLocalizedText;
 		}
 
 		public IObservable<Texture2D> BackgroundTexture { get; }
-		public OptionalModuleLoadingQueryFormEelemnts.ButtonFormElement YesButton { get; }
-		public OptionalModuleLoadingQueryFormEelemnts.ButtonFormElement NoButton { get; }
+		public OptionalModuleLoadingQueryFormElements.ButtonFormElement YesButton { get; }
+		public OptionalModuleLoadingQueryFormElements.ButtonFormElement NoButton { get; }
 		public string DescriptionLocalizedText { get; }
 
-		[Obsolete("UserAuthorization IWaitContext.OnOptionalModuleQueryCompleted instead")]
+		[Obsolete("Use IWaitingContext.OnOptionalModuleQueryCompleted instead")]
 		public static IObservable<Unit> Yieldable => yieldable;
 
-		[Obsolete("UserAuthorization IWaitContext.OnOptionalModuleQueryCompleted instead")]
+		[Obsolete("Use IWaitingContext.OnOptionalModuleQueryCompleted instead")]
 		static Subject<Unit> yieldable = new Subject<Unit>();
 
 		public class Builder
@@ -63,52 +64,52 @@ namespace Connect.Startup.ViewModels
 			public OptionalModuleLoadingQuery BuildMediaLoadingQueryVM(bool enabled, Action onDecisionMade)
 			{
 				// One-shot signal. Every path ends by executing it so that onDecisionMade runs.
-				var disposer = new Trigger(false);
-				disposer.Subscribe(_ => onDecisionMade());
+				var decisionMade = new Trigger(false);
+				decisionMade.Subscribe(_ => onDecisionMade());
 
 				if (!enabled) {
 					// Deferred to the next frame so the caller receives null before onDecisionMade
 					// runs.
-					Observable.NextFrame().Subscribe(_ => disposer.Execute());
+					Observable.NextFrame().Subscribe(_ => decisionMade.Execute());
 					return null;
 				}
 
 				// When the recommendation is NEVER, the prompt is only a notice. Both buttons read
 				// Ok and neither asks the user to choose.
 				if (AppSettings.RecommendedEnableLoadLevelMedia.Value == LoadLevelLoadType.NEVER) {
-					var backgrounTexture = OptionalModuleNotLoadingInfoBackground.Texture;
+					var backgroundTexture = OptionalModuleNotLoadingInfoBackground.Texture;
 					var yes = Command.Create(() =>
 					{
 						AppSettings.LoadLevelMedia.Value = LoadLevelLoadType.NEVER;
-						disposer.Execute();
+						decisionMade.Execute();
 					});
-					var yesButton = new OptionalModuleLoadingQueryFormEelemnts.ButtonFormElement(Translator.tr("Startup.OptionalModuleLoadingQuery.Ok"), yes);
+					var yesButton = new OptionalModuleLoadingQueryFormElements.ButtonFormElement(Translator.tr("Startup.OptionalModuleLoadingQuery.Ok"), yes);
 					var no = Command.Create(false, () =>
 					{
-						disposer.Execute();
+						decisionMade.Execute();
 					});
-					var noButton = new OptionalModuleLoadingQueryFormEelemnts.ButtonFormElement(Translator.tr("Startup.OptionalModuleLoadingQuery.Ok"), no);
+					var noButton = new OptionalModuleLoadingQueryFormElements.ButtonFormElement(Translator.tr("Startup.OptionalModuleLoadingQuery.Ok"), no);
 					var descriptionLocalizedText = Translator.tr("Startup.OptionalModuleLoadingQuery.OptionalModulesNotLoadedDescription");
-					return new OptionalModuleLoadingQuery(backgrounTexture, yesButton, noButton, descriptionLocalizedText);
+					return new OptionalModuleLoadingQuery(backgroundTexture, yesButton, noButton, descriptionLocalizedText);
 				}
 
 				{
-					var backgrounTexture = MediaLoadingQueryBackground.Texture;
+					var backgroundTexture = MediaLoadingQueryBackground.Texture;
 					// Yes stores ALWAYS and No stores NEVER; both then release the caller.
 					var yes = Command.Create(() =>
 					{
 						AppSettings.LoadLevelMedia.Value = LoadLevelLoadType.ALWAYS;
-						disposer.Execute();
+						decisionMade.Execute();
 					});
-					var yesButton = new OptionalModuleLoadingQueryFormEelemnts.ButtonFormElement(Translator.tr("Startup.OptionalModuleLoadingQuery.YesButton"), yes);
+					var yesButton = new OptionalModuleLoadingQueryFormElements.ButtonFormElement(Translator.tr("Startup.OptionalModuleLoadingQuery.YesButton"), yes);
 					var no = Command.Create(() =>
 					{
 						AppSettings.LoadLevelMedia.Value = LoadLevelLoadType.NEVER;
-						disposer.Execute();
+						decisionMade.Execute();
 					});
-					var noButton = new OptionalModuleLoadingQueryFormEelemnts.ButtonFormElement(Translator.tr("Startup.OptionalModuleLoadingQuery.NoButton"), no);
+					var noButton = new OptionalModuleLoadingQueryFormElements.ButtonFormElement(Translator.tr("Startup.OptionalModuleLoadingQuery.NoButton"), no);
 					var descriptionLocalizedText = Translator.tr("Startup.OptionalModuleLoadingQuery.MediaDescription");
-					return new OptionalModuleLoadingQuery(backgrounTexture, yesButton, noButton, descriptionLocalizedText);
+					return new OptionalModuleLoadingQuery(backgroundTexture, yesButton, noButton, descriptionLocalizedText);
 				}
 			}
 
@@ -127,7 +128,7 @@ namespace Connect.Startup.ViewModels
 					return null;
 				}
 
-				var backgrounTexture = HomeLoadingQueryBackground.Texture;
+				var backgroundTexture = HomeLoadingQueryBackground.Texture;
 				var yes = Command.Create(() =>
 				{
 					AppSettings.LoadLevelHome.Value = LoadLevelLoadType.ALWAYS;
@@ -135,20 +136,16 @@ namespace Connect.Startup.ViewModels
 					// second completion has no effect.
 					WaitContext.OnOptionalModuleQueryCompleted.OnCompleted();
 				});
-				var yesButton = new OptionalModuleLoadingQueryFormEelemnts.ButtonFormElement(Translator.tr("Startup.OptionalModuleLoadingQuery.YesButton"), yes);
+				var yesButton = new OptionalModuleLoadingQueryFormElements.ButtonFormElement(Translator.tr("Startup.OptionalModuleLoadingQuery.YesButton"), yes);
 				var no = Command.Create(() =>
 				{
 					AppSettings.LoadLevelHome.Value = LoadLevelLoadType.NEVER;
 					WaitContext.OnOptionalModuleQueryCompleted.OnCompleted();
 				});
-				var noButton = new OptionalModuleLoadingQueryFormEelemnts.ButtonFormElement(Translator.tr("Startup.OptionalModuleLoadingQuery.NoButton"), no);
+				var noButton = new OptionalModuleLoadingQueryFormElements.ButtonFormElement(Translator.tr("Startup.OptionalModuleLoadingQuery.NoButton"), no);
 				var descriptionLocalizedText = Translator.tr("Startup.OptionalModuleLoadingQuery.HomeDescription");
-				return new OptionalModuleLoadingQuery(backgrounTexture, yesButton, noButton, descriptionLocalizedText);
+				return new OptionalModuleLoadingQuery(backgroundTexture, yesButton, noButton, descriptionLocalizedText);
 			}
 		}
-	}
-
-	class InjectAttribute : Attribute
-	{
 	}
 }
