@@ -16,7 +16,7 @@ namespace Connect.UnityBridge
 			// Scans only assemblies already loaded into the current domain, so a module assembly
 			// not yet loaded is not returned.
 			var assemblies = AppDomain.CurrentDomain.GetAssemblies();
-			return assemblies.Where(_ => _.FullName.Contains("Connect.Module"));
+			return assemblies.Where(assembly => assembly.FullName.Contains("Connect.Module"));
 		}
 	}
 }
