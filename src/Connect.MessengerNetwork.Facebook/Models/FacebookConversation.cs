@@ -91,9 +91,9 @@ namespace Connect.MessengerNetwork.Facebook.Models
                     messageCountTotal = messageCount;
                     // At most the 50 most recent messages load up front; the rest count as
                     // unloaded. Example: 120 total loads 50 and leaves 70 unloaded.
-                    int newMessages = Math.Min(50, messageCountTotal.Value);
-                    messageCountUnloaded = messageCountTotal - newMessages;
-                    loadMessages(newMessages);
+                    int newMessageCount = Math.Min(50, messageCountTotal.Value);
+                    messageCountUnloaded = messageCountTotal - newMessageCount;
+                    loadMessages(newMessageCount);
                 }
 
                 // With an unknown total, older messages are assumed to exist until a page comes
@@ -131,11 +131,11 @@ namespace Connect.MessengerNetwork.Facebook.Models
                 var sentByConnectSpamFrequency = TimeSpan.FromDays(2);
                 // Tracks the latest send time of any sent message, starting from DateTime.MinValue
                 // so that the first outgoing text in a conversation carries the suffix.
-                var lastSpamTime = props.Messages.ObserveAddAndReplay().Select(ae => ae.Value).Where(m => m.TimeSent.Value.HasValue).Select(m => m.TimeSent.Value.Value).Max().ToReactiveProperty(DateTime.MinValue);
+                var lastMessageTime = props.Messages.ObserveAddAndReplay().Select(ae => ae.Value).Where(m => m.TimeSent.Value.HasValue).Select(m => m.TimeSent.Value.Value).Max().ToReactiveProperty(DateTime.MinValue);
                 var sendTextMessageCommand = Command.Create<string>(text =>
                 {
                     // The suffix is added only when no sent message is newer than two days.
-                    if ((DateTime.UtcNow - lastSpamTime.Value) > sentByConnectSpamFrequency)
+                    if ((DateTime.UtcNow - lastMessageTime.Value) > sentByConnectSpamFrequency)
                         text += "\n(sent by connect)";
                     // An empty result becomes null, so a failed or empty send shows the offline
                     // toast instead of doing nothing. On success only the single newest message is
@@ -191,9 +191,9 @@ namespace Connect.MessengerNetwork.Facebook.Models
                     var imageBytes = Observable.Start(() => webClient.DownloadData(webaddress)).ObserveOnMainThread().DoOnTerminate(webClient.Dispose);
 
                     // The image bytes are sent inline as a base64 data URI in the image field.
-                    var jpg = imageBytes.Select(bytes => "data:image/png;base64," + Convert.ToBase64String(bytes));
+                    var dataUri = imageBytes.Select(bytes => "data:image/png;base64," + Convert.ToBase64String(bytes));
 
-                    jpg.ContinueWith(uri => FacebookPlugin.SendMessage(conversationId, "", uri)).CatchIgnore().DefaultIfEmpty(null).Subscribe(result =>
+                    dataUri.ContinueWith(uri => FacebookPlugin.SendMessage(conversationId, "", uri)).CatchIgnore().DefaultIfEmpty(null).Subscribe(result =>
                     {
                         if (result != null)
                             loadMessages(1);

@@ -40,8 +40,7 @@ namespace Connect.MessengerNetwork.Facebook.Models
                 // kept.
                 if (m.ImageAttachmentSrc.Any())
                 {
-                    var uri = m.ImageAttachmentSrc.First();
-                    content = new MessageContentExternalImage(uri);
+                    content = new MessageContentExternalImage(m.ImageAttachmentSrc.First());
                 }
                 else if (!string.IsNullOrEmpty(m.Body))
                 {
@@ -73,7 +72,7 @@ namespace Connect.MessengerNetwork.Facebook.Models
                     .Select(_ => new DateTime?(DateTime.UtcNow)).ToReactiveProperty();
                 // As for received messages, an image attachment takes precedence over the text.
                 IMessageContent content = string.IsNullOrEmpty(attachmentUri)
-                    ? (IMessageContent)new MessageContentText(text)
+                    ? new MessageContentText(text)
                     : new MessageContentExternalImage(attachmentUri);
                 return new FacebookMessage(unixTimestamp, FacebookUserRepository.LocalUser,
                     content, new ReactiveProperty<DateTime?>(DateTime.UtcNow),

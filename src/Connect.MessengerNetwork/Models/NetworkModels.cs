@@ -1,6 +1,6 @@
 namespace Connect.MessengerNetwork.Models
 {
-    // The network-neutral models IMessengerNetworkService hands out; nothing reads them yet.
+    // The network-neutral models IMessengerNetworkService hands out; nothing reads them.
 
     public class Conversation
     {
