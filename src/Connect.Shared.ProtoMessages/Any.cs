@@ -1,16 +1,18 @@
+using Google.Protobuf;
+
 namespace Connect.Shared.ProtoMessages {
     /// <summary>
     /// Envelope message: field 1 holds a type name string and field 2 holds the serialized bytes of
     /// the wrapped message, so a receiver can pick the right parser by name.
     /// </summary>
-    public sealed class Any : Google.Protobuf.IMessage<Any>, Google.Protobuf.IMessage, System.IEquatable<Any>, Google.Protobuf.IDeepCloneable<Any> {
+    public sealed class Any : Google.Protobuf.IMessage<Any> {
         public const int TypeNameFieldNumber = 1;
         public const int MessageBytesFieldNumber = 2;
         /// <summary>
         /// Packs the message and returns the wire bytes of the envelope, not of the message itself,
         /// so the result must be read back with Deserialize, not with the inner type's parser.
         /// </summary>
-        public static byte[] Serialize(Google.Protobuf.IMessage m) => Google.Protobuf.MessageExtensions.ToByteArray(Pack(m));
+        public static byte[] Serialize(Google.Protobuf.IMessage m) => Pack(m).ToByteArray();
         /// <summary>
         /// Parses the bytes as an envelope and then unwraps it, so the return type is only known at
         /// run time and callers must test or cast the result.
@@ -116,7 +118,7 @@ namespace Connect.Shared.ProtoMessages {
             }
             // The inner message is serialized right away, so later changes to it are not reflected
             // in the envelope.
-            return new Any{TypeName = GetTypeName(), MessageBytes = Google.Protobuf.MessageExtensions.ToByteString(m)};
+            return new Any{TypeName = GetTypeName(), MessageBytes = m.ToByteString()};
         }
         /// <summary>
         /// Turns an envelope back into the typed message named by TypeName.

@@ -28,8 +28,7 @@ namespace Connect.Shared.ProtoMessages.Contacts {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
     public ContactCategoryAssignments(ContactCategoryAssignments other) : this() {
       ContactUserId = other.contactUserId_ != null ? other.ContactUserId.Clone() : null;
-      // The repeated field is cloned, so the copy gets its own list. Nothing in the shown code
-      // creates a new categoryIds_ after construction, so it is not null here.
+      // The repeated field is cloned, so the copy gets its own list.
       categoryIds_ = other.categoryIds_.Clone();
       inCategoryPrivate_ = other.inCategoryPrivate_;
       inCategoryFriends_ = other.inCategoryFriends_;

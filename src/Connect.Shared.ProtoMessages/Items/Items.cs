@@ -137,8 +137,7 @@ namespace Connect.Shared.ProtoMessages.Items {
     [global::System.Diagnostics.DebuggerNonUserCodeAttribute]
     public override int GetHashCode() {
       int hash = 1;
-      // A null sub-message adds nothing to the hash, so null and absent hash the same as an empty
-      // message only if UnixTime's own hash differs; equality still separates null from an empty
+      // A null sub-message adds nothing to the hash; equality still separates null from an empty
       // UnixTime.
       if (oBSOLETELastUpdated_ != null) hash ^= OBSOLETELastUpdated.GetHashCode();
       return hash;
