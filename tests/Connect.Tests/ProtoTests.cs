@@ -86,7 +86,7 @@ namespace Connect.Tests
 		[Fact]
 		public void DescriptorsPointAtTheirOwnMessages()
 		{
-			// Every message class in 006 (checked-in and generated: the 79 Any.cs lists) finds itself in its file's descriptor.
+			// Every message class in Connect.Shared.ProtoMessages (checked-in and generated: the 79 Any.cs lists) finds itself in its file's descriptor.
 			var types = typeof(Any).Assembly.GetTypes().Where(t => typeof(IMessage).IsAssignableFrom(t) && t.Namespace.StartsWith("Connect.Shared.ProtoMessages")).ToList();
 			Assert.Equal(79, types.Count);
 			foreach (var type in types)

@@ -25,7 +25,7 @@ using CheckboxModule = Connect.ScreenSpace.ViewModels.LoadingOptions.OptionsScre
 
 namespace Connect.Tests
 {
-	/// <summary>The start (013), the screen-space stack and its screens (011), the asset loader (026).</summary>
+	/// <summary>The start (Connect.Startup), the screen-space stack and its screens (Connect.ScreenSpace), the asset loader (Connect.AssetLoader).</summary>
 	public class StartupTests
 	{
 		const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;

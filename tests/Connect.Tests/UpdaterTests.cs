@@ -22,7 +22,7 @@ using Xunit;
 
 namespace Connect.Tests
 {
-	/// <summary>The auto updater (001) as the program joins it, downloading from the server stand-in.</summary>
+	/// <summary>The auto updater (Connect.AutoUpdater) as the program joins it, downloading from the server stand-in.</summary>
 	public class UpdaterTests
 	{
 		static readonly List<(int Listener, int Previous, int Current)> told = new List<(int, int, int)>();
